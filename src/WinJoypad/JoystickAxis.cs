@@ -1,0 +1,12 @@
+namespace winJoypad
+{
+	public enum JoystickAxis
+	{
+		X = 0,
+		Y,
+		Z,
+		R,
+		U,
+		V,
+	}
+}

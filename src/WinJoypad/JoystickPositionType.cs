@@ -1,0 +1,8 @@
+namespace winJoypad
+{
+	public enum JoystickPositionType
+	{
+		Centered,
+		Lever,
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace drarira.effect
+{
+	[Serializable]
+	public class EffectDrawThunderTemplate : EffectDrawItemTemplate
+	{
+        public override void createSub(EffectData data)
+		{
+		}
+		public override void actionSub(EffectData data)
+		{
+		}
+
+        public override void paintSub(EffectData data)
+		{
+		}
+	}
+}

@@ -1,0 +1,36 @@
+namespace drarira.game_object{
+	using Microsoft.Xna.Framework;
+
+	/// <summary>
+	/// プレイヤーの弱弾。
+	/// </summary>
+	public class PlayerBulletA1:GameObject{
+		/// <summary>
+		/// 初期化
+		/// </summary>
+		/// <param name="info">ゲームオブジェクト属性</param>
+		override public void init(GameObjectInfo info){
+			// 属性を設定
+			info.image.init("player_bullet",drarira.image.GameImage.ImageDiv.Animation,1);
+			info.image.a = 255;
+			info.bounding.div = 2;
+			info.bounding.w = 40;
+			info.bounding.h = 40;
+		}
+		/// <summary>
+		/// 移動処理
+		/// </summary>
+		/// <param name="info">ゲームオブジェクト属性</param>
+		override protected void move(GameObjectInfo info){
+			info.pos.Y -= 40;
+		}
+		/// <summary>
+		/// 死んでよいか。
+		/// </summary>
+		/// <param name="info">ゲームオブジェクト属性</param>
+		/// <returns>真で死ぬ</returns>
+		public override bool death(GameObjectInfo info){
+			return true;
+		}
+	}
+}
