@@ -123,6 +123,17 @@ namespace drarira.image
 
 		public GameImage.Anchor anchor;
 
+		// hikaru の animeNo (Content/anime/animation_conf.xml)
+		public const int INDEX_ANIME_C = 0;
+
+		public const int INDEX_ANIME_LSMALL = 1;
+
+		public const int INDEX_ANIME_L = 2;
+
+		public const int INDEX_ANIME_RSMALL = 3;
+
+		public const int INDEX_ANIME_R = 4;
+
         public GameImage()
         {
         }

@@ -1,15 +1,12 @@
 using System;
 using drarira.util;
 using drarira.image;
-using drarira.score;
 using drarira.canvas;
 using drarira.shooting_info;
 using drarira.input;
 using Microsoft.Xna.Framework;
 using drarira.effect;
-using drarira.enemy_pattern;
 using drarira.sound;
-using drarira.enemy_pattern.func;
 
 namespace drarira.game_object
 {
@@ -47,7 +44,7 @@ namespace drarira.game_object
             {
                 if (ShootingInfo.clearCount == 0)
                 {
-                    GameManager.next(new TrialCanvas());
+                    GameManager.next(new TrialCanvas(), "");
                 }
 
                 ShootingInfo.clearCount--;
@@ -752,7 +749,7 @@ namespace drarira.game_object
                 if (ShootingInfo.player < 0)
                 {
                     EnemyLevelManager.gameOver();
-                    GameManager.next(new TitleCanvas());
+                    GameManager.next(new TitleCanvas(), "");
                 }
 
                 EnemyLevelManager.miss();

@@ -8,7 +8,7 @@ namespace drarira.game_object {
 			info.bounding.h = 110;
 			info.level = drarira.shooting_info.ShootingInfo.enemyLevel;
 			info.screenDeathFlag = false;
-			info.moverInfo = drarira.game_object.mover.BasicMover.create(info.dd, info.s, info.a, info.aLimit);
+			info.moverInfo = BasicMover.create(info.dd, info.s, info.a, info.aLimit);
 			info.moverInfo.info.goInfo = info.getHandle();
 			info.childImageFlag = 2;
 			info.childImage[0].init("soldia_option.png", drarira.image.GameImage.ImageDiv.AnimationImage, 0);
@@ -44,7 +44,7 @@ namespace drarira.game_object {
 								float num2 = d - range / 2f;
 								for (int i = 0; i < num; i++) {
 									float degree = num2 + range / (float)(num - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(degree, 3f));
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree, 3f));
 								}
 								game_object.NormalEnemyBullet.playBullet2Se();
 								info.iVal[3] = 0;
@@ -57,7 +57,7 @@ namespace drarira.game_object {
 								float num4 = d2 - range2 / 2f;
 								for (int i = 0; i < num3; i++) {
 									float degree = num4 + range2 / (float)(num3 - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(degree, 6f));
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree, 6f));
 								}
 								game_object.NormalEnemyBullet.playBullet2Se();
 								info.iVal[3] = 0;
@@ -82,15 +82,15 @@ namespace drarira.game_object {
 				if (info.level == 1) {
 					if (info.frame >= info.stopTime && info.frame <= info.stopTime + info.stopingTime) {
 						if (info.iVal[3] % 100 == 0 && info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100, info.pos.Y - 10, "red_needle_bullet"), drarira.game_object.mover.BasicMover.create(util.Util.toDegrees(info.pos.X + 100, info.pos.Y - 10, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y), 2f));
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100, info.pos.Y - 10, "red_needle_bullet"), drarira.game_object.mover.BasicMover.create(util.Util.toDegrees(info.pos.X - 100, info.pos.Y - 10, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y), 2));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100, info.pos.Y - 10, "red_needle_bullet"), BasicMover.create(util.Util.toDegrees(info.pos.X + 100, info.pos.Y - 10, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y), 2f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100, info.pos.Y - 10, "red_needle_bullet"), BasicMover.create(util.Util.toDegrees(info.pos.X - 100, info.pos.Y - 10, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y), 2));
 							game_object.NormalEnemyBullet.playBullet2Se();
 						}
 						if (info.iVal[3] % 350 == 250 && info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
 							float d3 = util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(d3, 4f));
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(d3 + 20f, 4f));
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(d3 - 20f, 4f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3, 4f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3 + 20f, 4f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3 - 20f, 4f));
 							game_object.NormalEnemyBullet.playBullet2Se();
 						}
 					}
@@ -102,8 +102,8 @@ namespace drarira.game_object {
 							info.fVal[0] += 12f;
 							info.fVal[1] -= 12f;
 							if (info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[0], 3.5f));
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[1], 3.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[0], 3.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[1], 3.5f));
 								game_object.NormalEnemyBullet.playBullet2Se();
 							}
 						}
@@ -115,13 +115,13 @@ namespace drarira.game_object {
 								float num2 = degree - range / 2f;
 								for (int i = 0; i < num; i++) {
 									float degree3 = num2 + range / (float)(num - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(degree3, 4.5f));
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree3, 4.5f));
 								}
 							}else {
 								float num2 = degree - range / 2f + range / (float)(num - 1) / 2f;
 								for (int i = 0; i < num - 1; i++) {
 									float degree3 = num2 + range / (float)(num - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), drarira.game_object.mover.BasicMover.create(degree3, 4.5f));
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(degree3, 4.5f));
 								}
 							}
 							sound.SoundManager.playSE("bullet1", true);
@@ -134,10 +134,10 @@ namespace drarira.game_object {
 							info.fVal[0] += 19f;
 							info.fVal[1] -= 19f;
 							if (info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[0], 4.5f));
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[0] + 180f, 4.5f));
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[1], 4.5f));
-								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), drarira.game_object.mover.BasicMover.create(info.fVal[1] + 180f, 4.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[0], 4.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X - 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[0] + 180f, 4.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[1], 4.5f));
+								game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X + 100f, info.pos.Y - 10, "red_ring_bullet"), BasicMover.create(info.fVal[1] + 180f, 4.5f));
 								game_object.NormalEnemyBullet.playBullet2Se();
 							}
 						}
@@ -150,7 +150,7 @@ namespace drarira.game_object {
 								for (int i = 0; i < num3; i++) {
 									float num5 = num4 + range2 / (float)(num3 - 1) * (float)i;
 									for (int j = 0; j < 5; j++) {
-										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), drarira.game_object.mover.BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
+										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
 									}
 								}
 							}else {
@@ -158,7 +158,7 @@ namespace drarira.game_object {
 								for (int i = 0; i < num3 - 1; i++) {
 									float num5 = num4 + range2 / (float)(num3 - 1) * (float)i;
 									for (int j = 0; j < 5; j++) {
-										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), drarira.game_object.mover.BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
+										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
 									}
 								}
 							}
@@ -171,7 +171,7 @@ namespace drarira.game_object {
 				}
 				if (info.frame == info.stopTime + info.stopingTime) {
 					game_object.GameObjectManager.moverManager.dispose(info.moverInfo);
-					info.moverInfo = drarira.game_object.mover.BasicMover.create((float)info.turnD, info.turnSpeed, info.turnA, info.turnALimit);
+					info.moverInfo = BasicMover.create((float)info.turnD, info.turnSpeed, info.turnA, info.turnALimit);
 					info.moverInfo.info.goInfo = info.getHandle();
 					info.movingFlag = true;
 				}

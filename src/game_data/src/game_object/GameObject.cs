@@ -1,11 +1,6 @@
 using System;
 using drarira.canvas;
 using drarira.script;
-using drarira.danmaku;
-using drarira.collision;
-using drarira.text;
-using drarira.item;
-using drarira.shot;
 #if WINDOWS || XBOX
 #else
 using CustomAndroid;

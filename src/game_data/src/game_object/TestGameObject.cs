@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using drarira.script;
-using drarira.attack;
 
 namespace drarira.game_object
 {

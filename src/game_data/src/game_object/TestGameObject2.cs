@@ -1,7 +1,5 @@
 using System;
 using drarira.image;
-using drarira.danmaku;
-using drarira.collision;
 
 namespace drarira.game_object
 {

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Windows.Forms;
-using debug;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.IO;
@@ -83,6 +83,7 @@ namespace kimigamitahikari3
             GameManager.keyConfigB4 = 3;
             GameManager.keyConfigB5 = 4;
 
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             try
             {
                 string[] lines = File.ReadAllLines("config.txt", System.Text.Encoding.GetEncoding("Shift_JIS"));
@@ -212,8 +213,11 @@ namespace kimigamitahikari3
         {
             try
             {
+                if (OperatingSystem.IsWindows())
+                {
                 hookProc = new WndProc(HookProc);
                 prevProc = (IntPtr)SetWindowLong(this.Window.Handle, (-4), (int)Marshal.GetFunctionPointerForDelegate(hookProc));
+                }
 
                 GameManager.init(163, 38, 580, 680, new TitleCanvas(), this.Content, this.GraphicsDevice, this.Window, this.Services, this.graphics);
                 GameObjectManager.initStart();

@@ -206,7 +206,7 @@ namespace drarira.canvas
             EffectManager.addVertexEffectManager(lowBloomVertexEffectManager);
             EffectManager.addVertexEffectManager(lowBloomVertexEffectManager);
 
-            String[] files = System.IO.Directory.GetFiles(@"Content\effect\", "*", System.IO.SearchOption.AllDirectories);
+            String[] files = System.IO.Directory.GetFiles("Content/effect/", "*", System.IO.SearchOption.AllDirectories);
 
             foreach (string file in files)
             {

@@ -54,8 +54,8 @@ namespace drarira.game_object
 
            
             info.bounding.div = 2;
-            info.bounding.w = 130.0f;
-            info.bounding.h = 120.0f;
+            info.bounding.w = 130;
+            info.bounding.h = 120;
 
             info.iVal[0] = 0;
             info.iVal[1] = 0;
