@@ -13,29 +13,10 @@ namespace kimigamitahikari3.Tests
     // 弾などのGameObjectをゲームと同じく GameObjectManager で作って毎フレーム action() で動かす
     public class GameObjectTests
     {
-        private static bool ready = false;
-
         public GameObjectTests()
         {
-            if (!ready)
-            {
-                GameObjectManager.initStart();
-                try
-                {
-                    GameObjectManager.getGameObjectInstance("RotBullet");
-                }
-                catch (KeyNotFoundException)
-                {
-                    GameObjectManager.reload();
-                }
-                //画像の大きさは GameManager.init と同じくアニメ設定から
-                AnimationManager am = new AnimationManager();
-                am.loadAnimationImage("Content/anime/game_image_tex_conf.xml");
-                am.loadAnimationData("Content/anime/animation_conf.xml");
-                am.animationFileName = "game_image_tex_";
-                GameManager.animationManager = am;
-                ready = true;
-            }
+            // GameObjectManager.reload とアニメ設定の読み込みは起動した Game1 がしている
+            TheGame.get();
             GameObjectManager.clear();
             ShootingInfo.initStageData(0, 0, 0, 0);
             ShootingInfo.bossFlag = true;//スクリプトを読まない

@@ -4,33 +4,18 @@ using Microsoft.Xna.Framework.Graphics;
 using drarira.posteffect;
 using Xunit;
 
-public class PostEffectTests : IDisposable
+public class PostEffectTests
 {
-    private class TestGame : Game
-    {
-        public TestGame()
-        {
-            new GraphicsDeviceManager(this);
-        }
-    }
-
-    private TestGame game = new TestGame();
     private GraphicsDevice gd;
     private SpriteBatch spriteBatch;
     private Texture2D white;
 
     public PostEffectTests()
     {
-        game.RunOneFrame();
-        gd = game.GraphicsDevice;
+        gd = TheGame.get().GraphicsDevice;
         spriteBatch = new SpriteBatch(gd);
         white = new Texture2D(gd, 1, 1);
         white.SetData(new[] { Color.White });
-    }
-
-    public void Dispose()
-    {
-        game.Dispose();
     }
 
     // 黒地に四角をひとつ

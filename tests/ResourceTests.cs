@@ -11,26 +11,10 @@ using Xunit;
 
 public class ResourceTests
 {
-    class TestGame : Game
-    {
-        public TestGame()
-        {
-            new GraphicsDeviceManager(this);
-            Content.RootDirectory = "Content";
-        }
-    }
-
-    static TestGame game;
-
     static ResourceManager readMain()
     {
-        if (game == null)
-        {
-            game = new TestGame();
-            game.RunOneFrame();
-        }
         ResourceManager rm = ResourceManager.getInstance();
-        rm.contentMainManager = game.Content;
+        rm.contentMainManager = TheGame.get().Content;
         rm.readContent("main/", "main/anime", "main/model", ResourceManager.Div.MAIN);
         return rm;
     }

@@ -7,18 +7,10 @@ using Xunit;
 
 public class SoundTests
 {
-    static SoundTests()
-    {
-        // ContentManager は IGraphicsDeviceService を要るので最小の Game を作る（Xvfb 下）
-        Game game = new Game();
-        new GraphicsDeviceManager(game);
-        game.Content.RootDirectory = "Content";
-        GameManager.masterContent = game.Content;
-        SoundManager.init(true);
-    }
-
     public SoundTests()
     {
+        // 音は起動時の Game1.LoadContent が init(true) で読んでいる
+        TheGame.get();
         SoundManager.init(false);
     }
 
