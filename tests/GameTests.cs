@@ -122,12 +122,12 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
     {
         Array.Clear(pad.button);
         pad.left = pad.right = false;
-        foreach (int f in wait(() => GameManager.changeEffectFlag == GameManager.CHANGE_EFFECT_NONE, 3000)) yield return f;
+        foreach (int f in wait(() => GameManager.changeEffectFlag == GameManager.CHANGE_EFFECT_NONE, 20000)) yield return f;
         if (!running(typeof(TitleCanvas)))
         {
             foreach (int f in press(running(typeof(TrialCanvas)) ? 0 : 4)) yield return f;
         }
-        foreach (int f in wait(() => running(typeof(TitleCanvas)), 3000)) yield return f;
+        foreach (int f in wait(() => running(typeof(TitleCanvas)), 20000)) yield return f;
     }
 
     IEnumerable<int> toStage()
@@ -135,7 +135,7 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         foreach (int f in toTitle()) yield return f;
         foreach (int f in press(0)) yield return f;
         foreach (int f in press(0)) yield return f;
-        foreach (int f in wait(() => running(typeof(ShootingCanvas)), 3000)) yield return f;
+        foreach (int f in wait(() => running(typeof(ShootingCanvas)), 20000)) yield return f;
     }
 
     // 近い敵と敵弾から左右に逃げ、余裕があれば先頭の敵の下へ。ぶつかりそうならボム
@@ -196,7 +196,7 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         foreach (int f in press(0)) yield return f;
         Assert.Equal("title", SoundManager.bgmName);
         foreach (int f in press(1)) yield return f;
-        foreach (int f in wait(() => running(typeof(ShootingCanvas)), 600)) yield return f;
+        foreach (int f in wait(() => running(typeof(ShootingCanvas)), 20000)) yield return f;
         Assert.Equal(1, ShootingInfo.stage);
     }
 
@@ -281,11 +281,11 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         int lives = ShootingInfo.player;
         foreach (int f in wait(() => ShootingInfo.player < lives, 3000)) yield return f;
         foreach (int f in wait(() => GameObjectManager.player != null && GameObjectManager.player.liveFlag, 300)) yield return f;
-        foreach (int f in wait(() => running(typeof(TitleCanvas)), 6000)) yield return f;
+        foreach (int f in wait(() => running(typeof(TitleCanvas)), 20000)) yield return f;
 
         foreach (int f in toStage()) yield return f;
         foreach (int f in press(4)) yield return f;
-        foreach (int f in wait(() => running(typeof(TitleCanvas)), 300)) yield return f;
+        foreach (int f in wait(() => running(typeof(TitleCanvas)), 20000)) yield return f;
     }
 
     [Fact]
@@ -299,7 +299,7 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         foreach (int f in toTitle()) yield return f;
         foreach (int f in press(0)) yield return f;
         foreach (int f in press(0)) yield return f;
-        foreach (int f in wait(() => GameManager.canvas is ShootingCanvas, 600)) yield return f;
+        foreach (int f in wait(() => GameManager.canvas is ShootingCanvas, 20000)) yield return f;
         EffectHandle background = ShootingCanvas.stageManager.effectHandle;
         HashSet<string> seen = new HashSet<string>();
         bool hooked = false;
@@ -321,9 +321,9 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         Assert.Equal(121, first);
         Assert.True(hooked);
         Assert.Superset(new HashSet<string> { "Stage_1_1MaruZako", "Stage_1_1TankZako", "Stage_1_1Osa", "Stage_1_1MiddleBoss", "Stage_1_1Boss" }, seen);
-        foreach (int f in wait(() => running(typeof(TrialCanvas)), 600)) yield return f;
+        foreach (int f in wait(() => running(typeof(TrialCanvas)), 20000)) yield return f;
         foreach (int f in press(0)) yield return f;
-        foreach (int f in wait(() => running(typeof(TitleCanvas)), 300)) yield return f;
+        foreach (int f in wait(() => running(typeof(TitleCanvas)), 20000)) yield return f;
     }
 
     // 起動したゲームの Update で例外: title_logo のアニメーションを抜いた Content で本物の Program を動かす

@@ -87,6 +87,7 @@ public class InputTests
     {
         WinPadInputDevice dev = new WinPadInputDevice();
         dev.config(4, 3, 2, 1, 0);
+        int allowance = GameManager.controllerAllowance;
         GameManager.controllerAllowance = 500;
         GameManager.useHatSwitch = false;
         InputInfoBuffer buff = new InputInfoBuffer();
@@ -99,6 +100,7 @@ public class InputTests
         Assert.True(buff.up && !buff.left);
         Assert.True(buff.button[4]);
         GameManager.useHatSwitch = false;
+        GameManager.controllerAllowance = allowance;
     }
 
     [Fact]
@@ -106,12 +108,16 @@ public class InputTests
     {
         WinPadInputDevice dev = new WinPadInputDevice();
         InputInfoBuffer buff = new InputInfoBuffer();
+        bool manualSelect = GameManager.manualSelectController;
+        int index = GameManager.controllerIndex;
         foreach (bool manual in new[] { true, false })
         {
             GameManager.manualSelectController = manual;
             GameManager.controllerIndex = 0;
             dev.input(buff);
         }
+        GameManager.manualSelectController = manualSelect;
+        GameManager.controllerIndex = index;
         Assert.DoesNotContain(true, buff.button);
         Assert.False(buff.up || buff.down || buff.left || buff.right);
     }

@@ -44,11 +44,7 @@ namespace drarira.sound
                 se.Dispose();
                 seList.Remove(name);
             }
-            se = play(name, false, 1f);
-            if (se != null)
-            {
-                seList[name] = se;
-            }
+            seList[name] = play(name, false, 1f);
         }
 
         // loop: 再生回数（0は無限ループ）。restartFlag は playSE と同じ
@@ -66,12 +62,7 @@ namespace drarira.sound
 
         private static SoundEffectInstance play(string name, bool loopFlag, float volume)
         {
-            SoundEffect sound;
-            if (!soundList.TryGetValue(name, out sound))
-            {
-                return null; // 読んでいない音は鳴らさない
-            }
-            SoundEffectInstance instance = sound.CreateInstance();
+            SoundEffectInstance instance = soundList[name].CreateInstance();
             instance.IsLooped = loopFlag;
             instance.Volume = volume;
             instance.Play();
