@@ -300,9 +300,9 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
         foreach (int f in press(0)) yield return f;
         foreach (int f in press(0)) yield return f;
         foreach (int f in wait(() => GameManager.canvas is ShootingCanvas, 20000)) yield return f;
-        EffectHandle background = ShootingCanvas.stageManager.effectHandle;
+        // 背景の雪: 10 フレーム目に一つ目、中ボスのカメラ切り替えで二つ目
+        List<EffectHandle> snow = new List<EffectHandle> { ShootingCanvas.stageManager.effectHandle };
         HashSet<string> seen = new HashSet<string>();
-        bool hooked = false;
         int first = -1;
         pad.button[0] = true;
         while (ShootingInfo.clearCount < 0)
@@ -314,12 +314,15 @@ public class GameTests : IClassFixture<GameTests.GameFixture>
                 first = GameObjectManager.scriptFrame;
             }
             seen.UnionWith(GameObjectManager.enemyList.Select(e => e.handler.GetType().Name));
-            hooked |= !ShootingCanvas.stageManager.effectHandle.Equals(background);
+            if (!ShootingCanvas.stageManager.effectHandle.Equals(snow.Last()))
+            {
+                snow.Add(ShootingCanvas.stageManager.effectHandle);
+            }
         }
         pad.button[0] = false;
         // 台本どおり: 最初の雑魚は 120 フレーム目、中ボスの前にカメラの切り替え
         Assert.Equal(121, first);
-        Assert.True(hooked);
+        Assert.Equal(3, snow.Count);
         Assert.Superset(new HashSet<string> { "Stage_1_1MaruZako", "Stage_1_1TankZako", "Stage_1_1Osa", "Stage_1_1MiddleBoss", "Stage_1_1Boss" }, seen);
         foreach (int f in wait(() => running(typeof(TrialCanvas)), 20000)) yield return f;
         foreach (int f in press(0)) yield return f;

@@ -146,7 +146,7 @@ namespace drarira.graphics
         /// <summary>
         /// Msg の一文字目の左端の x (Left: x から、Center: x が中央、Right: x で終わる)
         /// </summary>
-        public static float msgLeft(GameImage image, float x)
+        private static float msgLeft(GameImage image, float x)
         {
             if (image.anchor == GameImage.Anchor.Left)
             {
