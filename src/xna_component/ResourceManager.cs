@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -34,11 +35,7 @@ namespace drarira.xna_component
         public void readContent(string texDir, string animeDir, string modelDir, Div div)
         {
             // Div は MAIN のみ
-            foreach (string name in listContent(texDir))
-            {
-                textureList[Path.GetFileName(name)] = contentMainManager.Load<Texture2D>(name);
-            }
-            foreach (string name in listContent(animeDir))
+            foreach (string name in listContent(texDir).Concat(listContent(animeDir)))
             {
                 textureList[Path.GetFileName(name)] = contentMainManager.Load<Texture2D>(name);
             }
