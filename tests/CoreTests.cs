@@ -126,4 +126,12 @@ public class CoreTests
         Assert.Equal(p2, Util.bezier(p1, new Vector2(0, 10), p2, new Vector2(0, 10), 1));
         Assert.Equal(new Vector2(5, 7.5f), Util.bezier(p1, new Vector2(0, 10), p2, new Vector2(0, 10), 0.5f));
     }
+
+    [Fact]
+    public void cameraWalksAlongWhereItLooks()
+    {
+        Camera camera = new Camera(new Vector3(10, 0, 0), new Vector3(0, 0, -1), Vector3.Up, MathHelper.PiOver4, 800, 600, 1, 1000, false);
+        camera.walk(0, 0, 5);
+        Assert.Equal(new Vector3(10, 0, -5), camera.cameraPos);
+    }
 }

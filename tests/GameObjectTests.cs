@@ -167,6 +167,22 @@ namespace kimigamitahikari3.Tests
         }
 
         [Fact]
+        public void maruZakoTurnsTheShortWayToThePlayerByItsTurnLimit()
+        {
+            GameObjectInfo info = GameObjectManager.createEnemyInfo();
+            info.dd = 10;//右やや下へ
+            info.turnD = 4;
+            info.curvePow = 0;//向き直すまでの間
+            info.turnA = 1;
+            info.s = 2;
+            GameObjectManager.player = parent(280, 200);//左上 (-101 度): 左回りが近い
+            GameObjectInfo zako = GameObjectManager.create("Stage_1_1MaruZako", 300, 300, 1, 1, info);
+            run(1);
+            Vector3 dd = zako.moverInfo.info.dd;
+            Assert.Equal(6, Util.toDegrees(new Vector2(dd.X, dd.Y)), 2);
+        }
+
+        [Fact]
         public void wallRefrectSpreadsFiveWaysAndBouncesOffTheSideOnlyOnce()
         {
             GameObjectInfo center = WallRefrect5WayBullet.create(500, 300, 0);

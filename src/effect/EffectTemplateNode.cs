@@ -133,7 +133,7 @@ namespace drarira.effect {
 						if(targetObj != null) {
 							Vector2 nowTargetPos = targetObj.getPos();
 							Vector2 d2 = nowTargetPos - parent.root.targetInitPos;
-							effectPos = new Vector3(effectPos.X + d2.X,effectPos.Y + d2.Y,effectPos.Z);
+							effectPos = new Vector3(effectPos.X + d2.X,effectPos.Y - d2.Y,effectPos.Z);
 						}
 
 						mat = Matrix.CreateTranslation(effectPos);
@@ -168,9 +168,9 @@ namespace drarira.effect {
 							float dz = directionZ.getValue(data.frame,data.directionZSVD);
 
 							if(directionExtendDiv == EXTEND_DIV_RECEIVE) {//親と同じ方向にする
-								dx += data.parent.instance.directionX.getValue(data.parent.frame,data.parent.directionXSVD);
-								dy += data.parent.instance.directionY.getValue(data.parent.frame,data.parent.directionYSVD);
-								dz += data.parent.instance.directionZ.getValue(data.parent.frame,data.parent.directionZSVD);
+								dx += parent.instance.directionX.getValue(parent.frame,parent.directionXSVD);
+								dy += parent.instance.directionY.getValue(parent.frame,parent.directionYSVD);
+								dz += parent.instance.directionZ.getValue(parent.frame,parent.directionZSVD);
 							} else if(directionExtendDiv == EXTEND_DIV_CREATE_RECEIVE) {//生成時引き継ぎ
 								dx += data.parentDirection.X;
 								dy += data.parentDirection.Y;
@@ -242,7 +242,7 @@ namespace drarira.effect {
 				float rotX = rotateY.getValue(data.frame,data.rotateYSVD);
 				float rotZ = rotateZ.getValue(data.frame,data.rotateZSVD);
 
-				if(directionExtendDiv == EXTEND_DIV_RECEIVE) {//親と同じ方向にする
+				if(rotateExtendDiv == EXTEND_DIV_RECEIVE) {//親と同じ方向にする
 
 					rotY += data.parent.instance.rotateX.getValue(data.parent.frame,data.parent.rotateXSVD);
 					rotX += data.parent.instance.rotateY.getValue(data.parent.frame,data.parent.rotateYSVD);
@@ -250,7 +250,7 @@ namespace drarira.effect {
 
 					r += data.parent.instance.rotateR.getValue(data.parent.frame,data.parent.rotateRSVD);
 
-				} else if(directionExtendDiv == EXTEND_DIV_CREATE_RECEIVE) {//生成時引き継ぎ
+				} else if(rotateExtendDiv == EXTEND_DIV_CREATE_RECEIVE) {//生成時引き継ぎ
 
 					rotY += data.parentRotateD.X;
 					rotX += data.parentRotateD.Y;

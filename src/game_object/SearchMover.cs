@@ -67,7 +67,7 @@ namespace drarira.game_object
                         {
                             diff = d - info.fVal[1];
                             diff = (diff < -180 ? 360 + diff : diff);
-                            diff = (diff > 180 ? Math.Abs(diff - 360) : diff);
+                            diff = (diff > 180 ? diff - 360 : diff);
                             if ((diff < 90) && (diff > -90))
                             {
                             }
@@ -87,6 +87,7 @@ namespace drarira.game_object
                         {
                             diff = d - info.fVal[1];
                             diff = (diff < -180 ? 360 + diff : diff);
+                            diff = (diff > 180 ? diff - 360 : diff);
                         }
 
                         if (info.fVal[0] > 0 && Math.Abs(diff) > info.fVal[0])
@@ -95,6 +96,7 @@ namespace drarira.game_object
                         }
                         info.fVal[1] += diff;
                         info.fVal[1] = (info.fVal[1] < 0 ? 360 + info.fVal[1] : info.fVal[1]);
+                        info.fVal[1] = (info.fVal[1] >= 360 ? info.fVal[1] - 360 : info.fVal[1]);
 
                         Matrix mat = Matrix.CreateRotationZ(MathHelper.ToRadians(diff));
                         info.dd = Vector3.Transform(info.dd, mat);

@@ -92,8 +92,8 @@ namespace drarira.effect
 							}
 
 							float rotateX = emitterBallRotateX.getValue(data.frame, data.drawTexRotateXSVD);
-							float rotateY = emitterBallRotateX.getValue(data.frame, data.drawTexRotateYSVD);
-							float rotateZ = emitterBallRotateX.getValue(data.frame, data.drawTexRotateZSVD);
+							float rotateY = emitterBallRotateY.getValue(data.frame, data.drawTexRotateYSVD);
+							float rotateZ = emitterBallRotateZ.getValue(data.frame, data.drawTexRotateZSVD);
 
 							// カメラ.
 							Camera camera = getChildCamera();
@@ -175,7 +175,7 @@ namespace drarira.effect
 										worldPos = Vector3.Transform(offset, worldView);
 										if (emitterRandomDFlag)
 										{
-											localD2 = Vector3.Transform(localD,
+											localD2 = Vector3.Transform(((emitterDirectionDiv == 2) || (emitterDirectionDiv == 3)) ? localD2 : localD,
 												Quaternion.CreateFromYawPitchRoll(
 												MathHelper.ToRadians(-(randomD / 2.0f) + (float)(EffectManager.rand.NextDouble() * randomD)),
 												MathHelper.ToRadians(-(randomD / 2.0f) + (float)(EffectManager.rand.NextDouble() * randomD)),

@@ -232,7 +232,7 @@ namespace drarira.util
 		{
 
 			//cameraDestを単位化
-			Vector3 nCamDest = Vector3.Normalize(cameraDest - cameraPos);
+			Vector3 nCamDest = Vector3.Normalize(cameraDest);
 			//走る
 			cameraPos += nCamDest * z;
 

@@ -268,9 +268,8 @@ namespace drarira.effect
                             effect.View = camera.view;
                             effect.Projection = camera.projection;
                             effect.Alpha = (float)data.color.A / 255;
-
-                            mesh.Draw();
                         }
+                        mesh.Draw();
                     }
                     data.model = null;
                 }

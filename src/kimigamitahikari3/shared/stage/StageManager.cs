@@ -432,7 +432,7 @@ namespace drarira.stage{
 							float moveRotateZ = info.moveRotateZ.val;
 							for (int i2 = 0; i2 < info.emitterCount; i2++) {
 
-								float rL = 360;
+								float rL = (float)random.NextDouble() * 360;
 
 								float cR = info.emitterCircleR.val;
 								if (!info.emitterOutside) {

@@ -37,6 +37,10 @@ namespace kimigamitahikari3
             IntPtr hWnd, int nIndex, int dwNewLong);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        private static extern IntPtr SetWindowLongPtr(
+            IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
         private static extern IntPtr SendMessage(
             IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
@@ -216,7 +220,7 @@ namespace kimigamitahikari3
                 if (OperatingSystem.IsWindows())
                 {
                 hookProc = new WndProc(HookProc);
-                prevProc = (IntPtr)SetWindowLong(this.Window.Handle, (-4), (int)Marshal.GetFunctionPointerForDelegate(hookProc));
+                prevProc = (IntPtr.Size == 8 ? SetWindowLongPtr(this.Window.Handle, (-4), Marshal.GetFunctionPointerForDelegate(hookProc)) : (IntPtr)SetWindowLong(this.Window.Handle, (-4), (int)Marshal.GetFunctionPointerForDelegate(hookProc)));
                 }
 
                 GameManager.init(163, 38, 580, 680, new TitleCanvas(), this.Content, this.GraphicsDevice, this.Window, this.Services, this.graphics);
