@@ -48,7 +48,7 @@ namespace drarira.effect
 							&& (data.deleteFadeFlag == false))
 						{
 							Vector3 localD = new Vector3(1, 0, 0);
-							if (emitterDirectionDiv == 4)
+							if (emitterDirectionDiv == DIRECTION_RANDOM)
 							{
 								localD = new Vector3(
 									(float)(EffectManager.rand.NextDouble() * 300.0) - 150,
@@ -58,12 +58,12 @@ namespace drarira.effect
 							}
 							else
 							{
-								if (emitterDirectionDiv == 1)
+								if (emitterDirectionDiv == DIRECTION_FORWARD)
 								{
 									localD = data.localD;
 								}
-								if ((emitterDirectionDiv != 2) &&
-									(emitterDirectionDiv != 3))
+								if ((emitterDirectionDiv != DIRECTION_IN) &&
+									(emitterDirectionDiv != DIRECTION_OUT))
 								{
 									Quaternion rotMat = Quaternion.CreateFromYawPitchRoll(
 										MathHelper.ToRadians(emitterRotateX.getValue(data.frame, data.subRotateXSVD)),
@@ -159,11 +159,11 @@ namespace drarira.effect
 										{
 											offset *= (float)EffectManager.rand.NextDouble() * R;
 										}
-										if ((emitterDirectionDiv == 2) || (emitterDirectionDiv == 3))
+										if ((emitterDirectionDiv == DIRECTION_IN) || (emitterDirectionDiv == DIRECTION_OUT))
 										{
 											localD2 = offset;
 											localD2.Normalize();
-											if (emitterDirectionDiv == 2)
+											if (emitterDirectionDiv == DIRECTION_IN)
 											{
 												localD2 *= -1;
 											}
@@ -175,7 +175,7 @@ namespace drarira.effect
 										worldPos = Vector3.Transform(offset, worldView);
 										if (emitterRandomDFlag)
 										{
-											localD2 = Vector3.Transform(((emitterDirectionDiv == 2) || (emitterDirectionDiv == 3)) ? localD2 : localD,
+											localD2 = Vector3.Transform(((emitterDirectionDiv == DIRECTION_IN) || (emitterDirectionDiv == DIRECTION_OUT)) ? localD2 : localD,
 												Quaternion.CreateFromYawPitchRoll(
 												MathHelper.ToRadians(-(randomD / 2.0f) + (float)(EffectManager.rand.NextDouble() * randomD)),
 												MathHelper.ToRadians(-(randomD / 2.0f) + (float)(EffectManager.rand.NextDouble() * randomD)),

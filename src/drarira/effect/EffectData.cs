@@ -68,8 +68,8 @@ namespace drarira.effect
         public StateValueData drawUVLenVSVD = new StateValueData();
         public Vector3 rapidPos = new Vector3();
         public Vector3 initD = new Vector3();
-        public Vector3[] drawRayPos = new Vector3[60];
-        public Vector3[] drawRayD = new Vector3[60];
+        public Vector3[] drawRayPos = new Vector3[EffectDrawRayTemplate.RAY_MAX];
+        public Vector3[] drawRayD = new Vector3[EffectDrawRayTemplate.RAY_MAX];
         public int drawRayCount = 0;
         public int drawRayMaxCount = 0;
         public int drawRayPosIndex = 0;

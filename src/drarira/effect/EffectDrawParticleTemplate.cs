@@ -160,14 +160,14 @@ namespace drarira.effect
                 drawTexColorB.setStateValueData(data.drawTexColorBSVD);
                 drawTexColorA.setStateValueData(data.drawTexColorASVD);
             }
-            if (drawTexOutsideColorFlag && drawSeparateFlag && drawTexImageDiv != 3)
+            if (drawTexOutsideColorFlag && drawSeparateFlag && drawTexImageDiv != IMAGE_DIV_3D)
             {
                 drawTexOutsideColorR.setStateValueData(data.drawTexOutsideColorRSVD);
                 drawTexOutsideColorG.setStateValueData(data.drawTexOutsideColorGSVD);
                 drawTexOutsideColorB.setStateValueData(data.drawTexOutsideColorBSVD);
                 drawTexOutsideColorA.setStateValueData(data.drawTexOutsideColorASVD);
             }
-            if (drawTexInsideColorFlag && drawSeparateFlag && drawTexImageDiv != 3)
+            if (drawTexInsideColorFlag && drawSeparateFlag && drawTexImageDiv != IMAGE_DIV_3D)
             {
                 drawTexInsideColorR.setStateValueData(data.drawTexInsideColorRSVD);
                 drawTexInsideColorG.setStateValueData(data.drawTexInsideColorGSVD);
@@ -178,12 +178,12 @@ namespace drarira.effect
             drawTexSizeW.setStateValueData(data.drawTexSizeWSVD);
             drawTexSizeH.setStateValueData(data.drawTexSizeHSVD);
             //テクスチャを二分割にして描画するときの描画中心位置。
-            if (drawSeparateFlag && drawTexImageDiv != 3)
+            if (drawSeparateFlag && drawTexImageDiv != IMAGE_DIV_3D)
             {
                 drawSeparateCenter.setStateValueData(data.drawSeparateCenterSVD);
             }
             //ＵＶスクロール
-            if (drawUvFlag && drawTexImageDiv != 3)
+            if (drawUvFlag && drawTexImageDiv != IMAGE_DIV_3D)
             {
                 drawUVScrollU.setStateValueData(data.drawUVScrollUSVD);
                 drawUVScrollV.setStateValueData(data.drawUVScrollVSVD);
@@ -215,13 +215,13 @@ namespace drarira.effect
             VertexEffectManager vem = EffectManager.vertexEffectManagerList[drawPriority];
             string name = "";
             ModelData mod = null;
-            float sx = 0, sy = 0, sw = 1, sh = 1;
+            float u1 = 0, v1 = 0, u2 = 1, v2 = 1;
             if (drawTexImageName != null)
             {
-                if (drawTexImageDiv == 0 || drawTexImageDiv == 2)
+                if (drawTexImageDiv == IMAGE_DIV_NORMAL || drawTexImageDiv == IMAGE_DIV_ANIMATION)
                 {
                     AnimationImageData imageData = null;
-                    if (drawTexImageDiv == 0)
+                    if (drawTexImageDiv == IMAGE_DIV_NORMAL)
                     {
                         imageData = EffectManager.animationManager.imageList[drawTexImageName];
                     }
@@ -234,28 +234,28 @@ namespace drarira.effect
                         name = EffectManager.animationManager.animationFileName + imageData.texNo;
                         Texture2D tex = ResourceManager.getInstance().getTexture(name);
                         float tw = tex.Width, th = tex.Height;
-                        sx = imageData.x / tw;
-                        sy = imageData.y / th;
-                        sw = (imageData.x + imageData.w) / tw;
-                        sh = (imageData.y + imageData.h) / th;
+                        u1 = imageData.x / tw;
+                        v1 = imageData.y / th;
+                        u2 = (imageData.x + imageData.w) / tw;
+                        v2 = (imageData.y + imageData.h) / th;
                     }
                 }
-                else if (drawTexImageDiv == 1)
+                else if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
                 {
                     name = drawTexImageName;
                 }
-                else if (drawTexImageDiv == 3)
+                else if (drawTexImageDiv == IMAGE_DIV_3D)
                 {
                     mod = vem.getModelData();
                     mod.model = ResourceManager.getInstance().getModel(drawTexImageName);
                 }
             }
-            if (name == "" && drawTexImageDiv != 3)//modelは対象外。
+            if (name == "" && drawTexImageDiv != IMAGE_DIV_3D)//modelは対象外。
                 return;
             float fade = 1;
             if (data.frame < fadeIn)
             {
-                fade = (float)data.frame / (float)fadeIn;
+                fade = data.frame / (float)fadeIn;
             }
             else if (data.frame > life - fadeOut && !mugenFlag)
             {
@@ -288,21 +288,21 @@ namespace drarira.effect
 
                 world =
                     world2 *
-                    Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(drawTexRotateX.getValue((float)data.frame, data.drawTexRotateXSVD)),
-                    MathHelper.ToRadians(drawTexRotateY.getValue((float)data.frame, data.drawTexRotateYSVD)),
-                    MathHelper.ToRadians(drawTexRotateZ.getValue((float)data.frame, data.drawTexRotateZSVD))) *
+                    Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(drawTexRotateX.getValue(data.frame, data.drawTexRotateXSVD)),
+                    MathHelper.ToRadians(drawTexRotateY.getValue(data.frame, data.drawTexRotateYSVD)),
+                    MathHelper.ToRadians(drawTexRotateZ.getValue(data.frame, data.drawTexRotateZSVD))) *
                     Matrix.CreateTranslation(data.localPos) * data.worldMatrix;
             }
             else
             {
                 world =
-                    Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(drawTexRotateX.getValue((float)data.frame, data.drawTexRotateXSVD)),
-                    MathHelper.ToRadians(drawTexRotateY.getValue((float)data.frame, data.drawTexRotateYSVD)),
-                    MathHelper.ToRadians(drawTexRotateZ.getValue((float)data.frame, data.drawTexRotateZSVD))) *
+                    Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(drawTexRotateX.getValue(data.frame, data.drawTexRotateXSVD)),
+                    MathHelper.ToRadians(drawTexRotateY.getValue(data.frame, data.drawTexRotateYSVD)),
+                    MathHelper.ToRadians(drawTexRotateZ.getValue(data.frame, data.drawTexRotateZSVD))) *
                     Matrix.CreateTranslation(data.localPos) * data.worldMatrix;
             }
-            float w = drawTexSizeW.getValue((float)data.frame, data.drawTexSizeWSVD);
-            float h = drawTexSizeH.getValue((float)data.frame, data.drawTexSizeHSVD);
+            float w = drawTexSizeW.getValue(data.frame, data.drawTexSizeWSVD);
+            float h = drawTexSizeH.getValue(data.frame, data.drawTexSizeHSVD);
             if (drawSquareFlag)
             {
                 h = w;
@@ -310,10 +310,10 @@ namespace drarira.effect
             byte r = 0, g = 0, b = 0, a = 0;
             if (drawTexColorFlag)
             {
-                r = (byte)drawTexColorR.getValue((float)data.frame, data.drawTexColorRSVD);
-                g = (byte)drawTexColorG.getValue((float)data.frame, data.drawTexColorGSVD);
-                b = (byte)drawTexColorB.getValue((float)data.frame, data.drawTexColorBSVD);
-                a = (byte)drawTexColorA.getValue((float)data.frame, data.drawTexColorASVD);
+                r = (byte)drawTexColorR.getValue(data.frame, data.drawTexColorRSVD);
+                g = (byte)drawTexColorG.getValue(data.frame, data.drawTexColorGSVD);
+                b = (byte)drawTexColorB.getValue(data.frame, data.drawTexColorBSVD);
+                a = (byte)drawTexColorA.getValue(data.frame, data.drawTexColorASVD);
             }
             else
             {
@@ -323,7 +323,7 @@ namespace drarira.effect
                 a = 255;
             }
             a = (byte)(a * fade);
-            if (drawTexImageDiv == 3)
+            if (drawTexImageDiv == IMAGE_DIV_3D)
             {
                 mod.world = Matrix.CreateScale(w) * world;
                 mod.color = new Color(r, g, b, a);
@@ -333,14 +333,14 @@ namespace drarira.effect
                 vem.isWorld = true;
                 vem.world = world;
 
-                vem.addVertex(name, new Vector3(-(w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(sx, sy));
-                vem.addVertex(name, new Vector3(-(w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(sx, sy));
+                vem.addVertex(name, new Vector3(-(w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(u1, v1));
+                vem.addVertex(name, new Vector3(-(w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(u1, v1));
 
-                vem.addVertex(name, new Vector3((w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(sw, sy));
-                vem.addVertex(name, new Vector3(-(w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(sx, sh));
+                vem.addVertex(name, new Vector3((w / 2), h / 2, 0), new Color(r, g, b, a), new Vector2(u2, v1));
+                vem.addVertex(name, new Vector3(-(w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(u1, v2));
 
-                vem.addVertex(name, new Vector3((w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(sw, sh));
-                vem.addVertex(name, new Vector3((w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(sw, sh));
+                vem.addVertex(name, new Vector3((w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(u2, v2));
+                vem.addVertex(name, new Vector3((w / 2), -(h / 2), 0), new Color(r, g, b, a), new Vector2(u2, v2));
                 vem.isWorld = false;
             }
             EffectManager.drawCount++;

@@ -170,11 +170,11 @@ namespace drarira.effect
 
 			if (drawTexImageName != null)
 			{
-				if (drawTexImageDiv == 0 || drawTexImageDiv == 2)
+				if (drawTexImageDiv == IMAGE_DIV_NORMAL || drawTexImageDiv == IMAGE_DIV_ANIMATION)
 				{
 					AnimationImageData aid = null;
 					//コピー
-					if (drawTexImageDiv == 0)
+					if (drawTexImageDiv == IMAGE_DIV_NORMAL)
 					{
 						aid = EffectManager.animationManager.imageList[drawTexImageName];
 					}
@@ -201,7 +201,7 @@ namespace drarira.effect
 						v2 = (aid.y + aid.h) / rth;
 					}
 				}
-				else if (drawTexImageDiv == 1)
+				else if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 				{
 					//固定画像を使用
 					texName = drawTexImageName;
@@ -214,19 +214,19 @@ namespace drarira.effect
 
 			//添字
 			int j = 0;
-			float scrollU = (drawUvFlag) ? drawUVLenU.getValue(data.frame, data.drawUVLenUSVD) : 1.0f;
-			float scrollV = (drawUvFlag) ? drawUVLenV.getValue(data.frame, data.drawUVLenVSVD) : 1.0f;
-			float translationU = (drawUvFlag) ? drawUVScrollU.getValue(data.frame, data.drawUVScrollUSVD) : 0.0f;
-			float translationV = (drawUvFlag) ? drawUVScrollV.getValue(data.frame, data.drawUVScrollVSVD) : 0.0f;
+			float uvLenU = (drawUvFlag) ? drawUVLenU.getValue(data.frame, data.drawUVLenUSVD) : 1.0f;
+			float uvLenV = (drawUvFlag) ? drawUVLenV.getValue(data.frame, data.drawUVLenVSVD) : 1.0f;
+			float uvScrollU = (drawUvFlag) ? drawUVScrollU.getValue(data.frame, data.drawUVScrollUSVD) : 0.0f;
+			float uvScrollV = (drawUvFlag) ? drawUVScrollV.getValue(data.frame, data.drawUVScrollVSVD) : 0.0f;
 
 
 			float firstWidth = drawFirstWidth.getValue(data.frame, data.drawFirstWidthSVD);
 			float lastWidth = drawLastWidth.getValue(data.frame, data.drawLastWidthSVD);
 
 			float scale = 0;
-			if (this.drawTexImageDiv == 1)
+			if (this.drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 			{
-				scale = scrollU / (data.drawRayCount - 1);
+				scale = uvLenU / (data.drawRayCount - 1);
 			}
 			else
 			{
@@ -337,10 +337,10 @@ namespace drarira.effect
 					color.A = (byte) ((firstA - ((firstA - lastA) / (data.drawRayCount - 1) * j)) * a);
 				}
 
-				if (drawTexImageDiv == 1)
+				if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 				{
-					u = translationU + scrollU - scale * j;
-					tv = translationV;
+					u = uvScrollU + uvLenU - scale * j;
+					tv = uvScrollV;
 				}
 				else
 				{
@@ -393,9 +393,9 @@ namespace drarira.effect
 						color.A = (byte) ((firstCenterA - ((firstCenterA - lastCenterA) / (data.drawRayCount - 1) * j)) * a);
 					}
 
-					if (drawTexImageDiv == 1)
+					if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 					{
-						tv = translationV + scrollV / 2.0f;
+						tv = uvScrollV + uvLenV / 2.0f;
 					}
 					else
 					{
@@ -407,9 +407,9 @@ namespace drarira.effect
 				}
 				else
 				{
-					if (drawTexImageDiv == 1)
+					if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 					{
-						tv = translationV + scrollV;
+						tv = uvScrollV + uvLenV;
 					}
 					else
 					{
@@ -473,10 +473,10 @@ namespace drarira.effect
 						color.A = (byte) ((firstCenterA - ((firstCenterA - lastCenterA) / (data.drawRayCount - 1) * j)) * a);
 					}
 
-					if (drawTexImageDiv == 1)
+					if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 					{
-						u = translationU + scrollU - scale * j;
-						tv = translationV + scrollV / 2.0f;
+						u = uvScrollU + uvLenU - scale * j;
+						tv = uvScrollV + uvLenV / 2.0f;
 					}
 					else
 					{
@@ -525,9 +525,9 @@ namespace drarira.effect
 						color.A = (byte) ((firstA - ((firstA - lastA) / (data.drawRayCount - 1) * j)) * a);
 					}
 
-					if (drawTexImageDiv == 1)
+					if (drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
 					{
-						tv = translationV + scrollV;
+						tv = uvScrollV + uvLenV;
 					}
 					else
 					{

@@ -138,7 +138,7 @@ namespace drarira.effect
                 drawTexInsideColorA.setStateValueData(data.drawTexInsideColorASVD);
             }
 
-            if (drawUvFlag && drawTexImageDiv != 3)
+            if (drawUvFlag && drawTexImageDiv != IMAGE_DIV_3D)
             {
                 drawUVScrollU.setStateValueData(data.drawUVScrollUSVD);
                 drawUVScrollV.setStateValueData(data.drawUVScrollVSVD);
@@ -167,7 +167,7 @@ namespace drarira.effect
                 return;
 			}
 			
-            if(drawTexImageDiv == 3)
+            if(drawTexImageDiv == IMAGE_DIV_3D)
             {
                 return;
             }
@@ -183,11 +183,11 @@ namespace drarira.effect
             if(drawTexImageName != null)
             {
 
-               if( drawTexImageDiv == 0 || drawTexImageDiv == 2 )
+               if( drawTexImageDiv == IMAGE_DIV_NORMAL || drawTexImageDiv == IMAGE_DIV_ANIMATION )
                {
                    AnimationImageData image = null;
 
-                   if( drawTexImageDiv == 0 )
+                   if( drawTexImageDiv == IMAGE_DIV_NORMAL )
                    {
                        image = EffectManager.animationManager.imageList[drawTexImageName];
                    }
@@ -212,7 +212,7 @@ namespace drarira.effect
                        border_bottom = (image.y+image.h)/tex_h;
                    }
                }
-               else if( drawTexImageDiv == 1 )
+               else if( drawTexImageDiv == IMAGE_DIV_NORMAL_UV )
                {
                   imageName = drawTexImageName;
                }
@@ -234,14 +234,14 @@ namespace drarira.effect
             float uvScrollV = 0;
             float uvScrollU = 0;
 
-            if(drawUvFlag && drawTexImageDiv == 1)
+            if(drawUvFlag && drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
             {
                 uvLenU = drawUVLenU.getValue(data.frame,data.drawUVLenUSVD);
                 uvLenV = drawUVLenV.getValue(data.frame,data.drawUVLenVSVD);
                 uvScrollV = drawUVScrollV.getValue(data.frame,data.drawUVScrollVSVD);
                 uvScrollU = drawUVScrollU.getValue(data.frame,data.drawUVScrollUSVD);
             }
-            else if(drawTexImageDiv != 1)
+            else if(drawTexImageDiv != IMAGE_DIV_NORMAL_UV)
             {
                 uvScrollU = border_left;
                 uvLenU = border_right - border_left;
@@ -257,7 +257,7 @@ namespace drarira.effect
             if(drawSeparateFlag)
             {
                 // 頂点とセンターでテクスチャのVが異なる
-                if(drawTexImageDiv == 1)
+                if(drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
                 {
                     centerV = uvScrollV + uvLenV / 2;
                     vertexV = uvScrollV + uvLenV;
@@ -268,7 +268,7 @@ namespace drarira.effect
                     vertexV = border_bottom; 
                 }
             }
-            else if(drawTexImageDiv == 1)
+            else if(drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
             {
                 centerV = uvScrollV;
                 vertexV = uvScrollV + uvLenV;
@@ -381,7 +381,7 @@ namespace drarira.effect
 
             if(data.frame < fadeIn)
             {
-                fadeInOutAlpha = (float)data.frame / (float)fadeIn;
+                fadeInOutAlpha = data.frame / (float)fadeIn;
             }
             else if(data.frame > life-fadeOut && mugenFlag == false)
             {
@@ -481,7 +481,7 @@ namespace drarira.effect
             if(drawSeparateFlag)
             {
                 //内側
-                if(drawTexImageDiv == 1)
+                if(drawTexImageDiv == IMAGE_DIV_NORMAL_UV)
                 {
                     centerV = uvScrollV;
                     vertexV = uvScrollV + uvLenV / 2;

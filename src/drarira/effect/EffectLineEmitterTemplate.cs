@@ -45,7 +45,7 @@ namespace drarira.effect
 							&& (data.deleteFadeFlag == false))
 						{
 							Vector3 localD = new Vector3(1, 0, 0);
-							if (emitterDirectionDiv == 4)
+							if (emitterDirectionDiv == DIRECTION_RANDOM)
 							{
 								localD = new Vector3(
 									(float)(EffectManager.rand.NextDouble() * 300.0) - 150,
@@ -55,7 +55,7 @@ namespace drarira.effect
 							}
 							else
 							{
-								if (emitterDirectionDiv == 1)
+								if (emitterDirectionDiv == DIRECTION_FORWARD)
 								{
 									localD = data.localD;
 								}

@@ -53,7 +53,7 @@ namespace drarira.effect
 		{
 			EffectManager.nextUID = 1;
 			if (EffectManager.chaceFirst) {
-				for (int i = 0; i < 50000; i++) {
+				for (int i = 0; i < CHACE_SIZE; i++) {
 					EffectData effectData = new EffectData();
 					effectData.address = i;
 					EffectManager.instanceList.Add(effectData);
@@ -66,8 +66,7 @@ namespace drarira.effect
 
 		public static EffectHandle effect(string name, float x, float y, float z, Microsoft.Xna.Framework.Vector3 rotate, drarira.game_object.GameObjectHandle target)
 		{
-			EffectRootTemplate effectRootTemplate = EffectManager.effectRootTemplateList[name];
-			EffectData item = effectRootTemplate.createRoot(x, y, z, rotate, target);
+			EffectData item = EffectManager.effectRootTemplateList[name].createRoot(x, y, z, rotate, target);
 			EffectManager.effectList.Add(item);
 			return item.getHandle();
 		}
@@ -183,9 +182,8 @@ namespace drarira.effect
 		{
 			System.Type type = node.GetType();
 			System.Reflection.FieldInfo[] fields = type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
-			System.Reflection.FieldInfo[] array = fields;
-			for (int i = 0; i < array.Length; i++) {
-				System.Reflection.FieldInfo fieldInfo = array[i];
+			for (int i = 0; i < fields.Length; i++) {
+				System.Reflection.FieldInfo fieldInfo = fields[i];
 				if (fieldInfo.FieldType == typeof(drarira.util.StateValue)) {
 					drarira.util.StateValue stateValue = (drarira.util.StateValue)fieldInfo.GetValue(node);
 					stateValue.rand = rand;

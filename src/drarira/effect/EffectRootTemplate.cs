@@ -28,8 +28,7 @@ namespace drarira.effect {
 			//goal生成
 			foreach(EffectTemplateNode field in this.fieldList) {
 				if(field is EffectFieldGoalTemplate) {
-					EffectData item = field.create(Vector3.Zero,Vector3.Zero,rotate,Vector3.Zero,root);
-					root.goal = item;
+					root.goal = field.create(Vector3.Zero,Vector3.Zero,rotate,Vector3.Zero,root);
 					break;
 				}
 			}

@@ -259,8 +259,7 @@ namespace drarira.effect {
 					r += data.parentRotateR;
 				}
 
-				Vector3 num = Vector3.Transform(data.initD,Quaternion.CreateFromYawPitchRoll(MathHelper.ToRadians(rotY),MathHelper.ToRadians(rotX),MathHelper.ToRadians(rotZ)));
-				rapidD = num * r;
+				rapidD = Vector3.Transform(data.initD,Quaternion.CreateFromYawPitchRoll(MathHelper.ToRadians(rotY),MathHelper.ToRadians(rotX),MathHelper.ToRadians(rotZ))) * r;
 			}
 
 			//座標計算
@@ -319,14 +318,14 @@ namespace drarira.effect {
 			} else {
 				//方向から座標計算
 				switch(speedExtendDiv) {
-					case 0://親要素と子座標にかかる速度を加算
+					case EXTEND_DIV_RECEIVE://親要素と子座標にかかる速度を加算
 						data.moveLen += this.speed.getValue(data.frame,data.speedSVD) + data.parent.instance.speed.getValue(data.parent.frame,data.parent.speedSVD);
 						break;
-					case 1://速度は親要素の値を加算しない
+					case EXTEND_DIV_UNRECEIVE://速度は親要素の値を加算しない
 						data.moveLen += this.speed.getValue(data.frame,data.speedSVD);
 						break;
 					default:
-					case 2://速度は親要素の値で固定
+					case EXTEND_DIV_CREATE_RECEIVE://速度は親要素の値で固定
 						data.moveLen += this.speed.getValue(data.frame,data.speedSVD) + data.parentSpeed;
 						break;
 				}

@@ -307,7 +307,7 @@ namespace drarira.effect
         public void resize()
         {
             float per = 1.0f;
-            per = (float)(1748.5 * Math.Tan((double)MathHelper.PiOver4 / 2.0));
+            per = (float)(1748.5 * Math.Tan(MathHelper.PiOver4 / 2.0));
             Vector3 eye = new Vector3(0.0f, 0.0f, per);
             Vector3 target = new Vector3(0.0f, 0.0f, -per);
 
