@@ -213,16 +213,16 @@ namespace drarira.canvas
             {
                 Sprite2D.begin();
                 AnimationImageData boss_hp_stock = GameManager.animationManager.imageList["boss_hp_stock.png"];
-                Texture2D tex_boss_hp_stock = ResourceManager.getInstance().getTexture("game_image_tex_" + boss_hp_stock.texNo);
+                Texture2D tex_boss_hp_stock = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + boss_hp_stock.texNo);
 
                 AnimationImageData boss_gage_bar_under = GameManager.animationManager.imageList["boss_gage_bar_under.png"];
-                Texture2D tex_boss_gage_bar_under = ResourceManager.getInstance().getTexture("game_image_tex_" + boss_gage_bar_under.texNo);
+                Texture2D tex_boss_gage_bar_under = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + boss_gage_bar_under.texNo);
 
                 AnimationImageData boss_gage = GameManager.animationManager.imageList["boss_gage.png"];
-                Texture2D tex_boss_gage = ResourceManager.getInstance().getTexture("game_image_tex_" + boss_gage.texNo);
+                Texture2D tex_boss_gage = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + boss_gage.texNo);
 
                 AnimationImageData boss_gage_bar = GameManager.animationManager.imageList["boss_gage_bar.png"];
-                Texture2D tex_boss_gage_bar = ResourceManager.getInstance().getTexture("game_image_tex_" + boss_gage_bar.texNo);
+                Texture2D tex_boss_gage_bar = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + boss_gage_bar.texNo);
 
                 float w1 = 15;
                 float alphaRate = 1f;
@@ -312,13 +312,13 @@ namespace drarira.canvas
             Sprite2D.begin();                //パワーバー
 
             AnimationImageData frame = GameManager.animationManager.imageList["player_lock_gage_waku.png"];
-            Texture2D tex_frame = ResourceManager.getInstance().getTexture("game_image_tex_" + frame.texNo);
+            Texture2D tex_frame = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + frame.texNo);
 
             AnimationImageData playerLockGageBarFull = GameManager.animationManager.imageList["player_lock_gage_bar_full.png"];
-            Texture2D playerLockGageBarFullTex = ResourceManager.getInstance().getTexture("game_image_tex_" + playerLockGageBarFull.texNo);
+            Texture2D playerLockGageBarFullTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + playerLockGageBarFull.texNo);
 
             AnimationImageData playerLockGageBar = GameManager.animationManager.imageList["player_lock_gage_bar.png"];
-            Texture2D playerLockGageBarTex = ResourceManager.getInstance().getTexture("game_image_tex_" + playerLockGageBar.texNo);
+            Texture2D playerLockGageBarTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + playerLockGageBar.texNo);
 
             float zahyou_x = 360;
             float zahyou_y = 45;
@@ -328,7 +328,7 @@ namespace drarira.canvas
             int val = ShootingInfo.lockGage / 1000;
             for (int i = 0; i < lockGageCount; i++)
             {
-                if (ShootingInfo.lockStateList[i] != 0)
+                if (ShootingInfo.lockStateList[i] != ShootingInfo.LOCK_FLAG_NULL)
                 {
                     val--;
                 }
@@ -388,10 +388,10 @@ namespace drarira.canvas
             byte a = (byte)(55 + 200 * ((10 - ShootingInfo.magicBarARateInTime) / 10f));
 
             AnimationImageData magicFrame = GameManager.animationManager.imageList["magic_gage_waku.png"];
-            Texture2D magicFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + magicFrame.texNo);
+            Texture2D magicFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + magicFrame.texNo);
 
             AnimationImageData magicBar = GameManager.animationManager.imageList["magic_gage.png"];
-            Texture2D magicBarTex = ResourceManager.getInstance().getTexture("game_image_tex_" + magicBar.texNo);
+            Texture2D magicBarTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + magicBar.texNo);
 
             Sprite2D.drawImage(
                 magicFrameTex,
@@ -417,7 +417,7 @@ namespace drarira.canvas
 
             //score
             AnimationImageData scoreMsgFrame = GameManager.animationManager.imageList["waku_msg_score.png"];
-            Texture2D scoreMsgFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + scoreMsgFrame.texNo);
+            Texture2D scoreMsgFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + scoreMsgFrame.texNo);
             Sprite2D.drawImage(
                 scoreMsgFrameTex,
                 480, 17,
@@ -431,7 +431,7 @@ namespace drarira.canvas
 
             //残機
             AnimationImageData lifeFrame = GameManager.animationManager.imageList["waku_msg_life.png"];
-            Texture2D lifeFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + lifeFrame.texNo);
+            Texture2D lifeFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + lifeFrame.texNo);
             Sprite2D.drawImage(
                 lifeFrameTex,
                 50, 45,
@@ -439,7 +439,7 @@ namespace drarira.canvas
                 255, 255, 255, 255, 0, 0.5f, 0.5f);
 
             AnimationImageData playerStockIcon = GameManager.animationManager.imageList["hikaru_chip.png"];
-            Texture2D playerStockIconTex = ResourceManager.getInstance().getTexture("game_image_tex_" + playerStockIcon.texNo);
+            Texture2D playerStockIconTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + playerStockIcon.texNo);
             for (int i = 0; i < ShootingInfo.player; i++)
             {
                 Sprite2D.drawImage(
@@ -451,7 +451,7 @@ namespace drarira.canvas
 
             //レベル
             AnimationImageData playerLevelFrame = GameManager.animationManager.imageList["waku_msg_level.png"];
-            Texture2D playerLevelFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + playerLevelFrame.texNo);
+            Texture2D playerLevelFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + playerLevelFrame.texNo);
             Sprite2D.drawImage(
                 playerLevelFrameTex,
                 205, 110,
@@ -467,7 +467,7 @@ namespace drarira.canvas
 
             //エレメント
             AnimationImageData elementFrame = GameManager.animationManager.imageList["waku_msg_element.png"];
-            Texture2D elementFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + elementFrame.texNo);
+            Texture2D elementFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + elementFrame.texNo);
             Sprite2D.drawImage(
                 elementFrameTex,
                 50, 160,
@@ -482,7 +482,7 @@ namespace drarira.canvas
 
             //NEXT　自機
             AnimationImageData nextFrame = GameManager.animationManager.imageList["waku_msg_next.png"];
-            Texture2D nextFrameTex = ResourceManager.getInstance().getTexture("game_image_tex_" + nextFrame.texNo);
+            Texture2D nextFrameTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + nextFrame.texNo);
             Sprite2D.drawImage(
                 nextFrameTex,
                 50, 200,

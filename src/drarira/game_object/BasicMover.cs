@@ -15,7 +15,7 @@ namespace drarira.game_object
         public static RecorderInfo<MoverInfo> create(float d, float s, float a, float limit, int stopDiv, float stopLimit)
         {
             RecorderInfo<MoverInfo> info = create(d, stopDiv, stopLimit);
-            info.info.speedVal.initBasic(s, 0, a, a != 0 ? true : false, limit, (VeldariaRandom)GameObjectManager.random);
+            info.info.speedVal.initBasic(s, 0, a, a != 0 ? true : false, limit, GameObjectManager.random);
             return info;
         }
 
@@ -38,7 +38,7 @@ namespace drarira.game_object
         {
             RecorderInfo<MoverInfo> info = create(0, STOP_NONE, 0);
             info.info.goTarget = target;
-            info.info.speedVal.initBasic(s, 0, a, a != 0 ? true : false, limit, (VeldariaRandom)GameObjectManager.random);
+            info.info.speedVal.initBasic(s, 0, a, a != 0 ? true : false, limit, GameObjectManager.random);
            
             return info;
         }
@@ -108,7 +108,7 @@ namespace drarira.game_object
 
             if (ShootingInfo.magicStopSlowFlag)
             {
-                self.pos += (info.nd * (s * 0.1f));
+                self.pos += (info.nd * (s * ShootingInfo.MAGIC_STOP_SLOW));
             }
             else
             {

@@ -37,8 +37,7 @@ namespace drarira.game_object{
 		/// </summary>
 		/// <param name="info">ゲームオブジェクト属性</param>
 		override protected void move(GameObjectInfo info){
-			int ff = 42;
-			if(info.frame < ff){
+			if(info.frame < 42){
 				float a = 0.05f;
 				float v0 = -4;
 				info.pos.Y = info.fVal[0] + v0 * info.frame + 0.5f * a * info.frame * info.frame;

@@ -30,18 +30,18 @@ namespace drarira.game_object{
 			if(noteFrame > info.frame){
 				int p = 0;
 				if(info.frame != 0){
-					p = (int)((float)info.elementPow / (float)noteFrame * info.frame);
+					p = (int)((float)info.elementPow / noteFrame * info.frame);
 				}
 				info.image.msg = p + "";
 			}else{
 				info.image.msg = info.elementPow + "";
 			}
-			float v0 = -0.04f;
-			float a = 2;
-			info.pos.Y = info.fVal[0] + a * info.frame + 0.5f * v0 * info.frame * info.frame;
-			a = -2.3f;
-			v0 = 0.02f;
-			info.pos.X = info.fVal[1] + a * info.frame + 0.5f * v0 * info.frame * info.frame;
+			float a = -0.04f;
+			float v0 = 2;
+			info.pos.Y = info.fVal[0] + v0 * info.frame + 0.5f * a * info.frame * info.frame;
+			v0 = -2.3f;
+			a = 0.02f;
+			info.pos.X = info.fVal[1] + v0 * info.frame + 0.5f * a * info.frame * info.frame;
 			if(exFrame - info.frame < dieFrame){
 				info.image.a = (byte)((exFrame - info.frame) * (255f / dieFrame));
 			}

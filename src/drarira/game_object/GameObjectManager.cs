@@ -264,10 +264,10 @@ namespace drarira.game_object
           {
             for (int j = 0; j < Player.lockCountList[drarira.shooting_info.ShootingInfo.level - 1]; j++)
             {
-              if (drarira.shooting_info.ShootingInfo.lockStateList[j] != 0 &&
+              if (drarira.shooting_info.ShootingInfo.lockStateList[j] != drarira.shooting_info.ShootingInfo.LOCK_FLAG_NULL &&
                   drarira.shooting_info.ShootingInfo.lockTargetList[j].uid == goInfo.uid)
               {
-                drarira.shooting_info.ShootingInfo.lockStateList[j] = 0;
+                drarira.shooting_info.ShootingInfo.lockStateList[j] = drarira.shooting_info.ShootingInfo.LOCK_FLAG_NULL;
                 drarira.shooting_info.ShootingInfo.lockTargetList[j] = GameObjectHandle.Null;
               }
             }
@@ -420,8 +420,8 @@ namespace drarira.game_object
 
       ShootingInfo.enemyBulletNow = enemyBList.Count;
       int max = 500;
-      int[] magName = { 1, 2, 4, 8, 16, 32, 64 };
-      ShootingInfo.enemyBulletRate = magName[Math.Min(magName.Length - 1, ShootingInfo.enemyBulletNow / (max / (magName.Length - 1)))];
+      int[] rateList = { 1, 2, 4, 8, 16, 32, 64 };
+      ShootingInfo.enemyBulletRate = rateList[Math.Min(rateList.Length - 1, ShootingInfo.enemyBulletNow / (max / (rateList.Length - 1)))];
       ShootingInfo.enemyBulletGage = (float)ShootingInfo.enemyBulletNow / max;
 
       //敵キャラレベルを計算
@@ -743,9 +743,9 @@ namespace drarira.game_object
     public static void drawHp(List<GameObjectInfo> list)
     {
       drarira.animation.AnimationImageData wakuAid = GameManager.animationManager.imageList["zako_hp_bar_waku.png"];
-      Texture2D wakuTex = ResourceManager.getInstance().getTexture("game_image_tex_" + wakuAid.texNo);
+      Texture2D wakuTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + wakuAid.texNo);
       drarira.animation.AnimationImageData hpAid = GameManager.animationManager.imageList["zako_hp_bar.png"];
-      Texture2D hpTex = ResourceManager.getInstance().getTexture("game_image_tex_" + hpAid.texNo);
+      Texture2D hpTex = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + hpAid.texNo);
 
       foreach (GameObjectInfo info in list)
       {
@@ -761,8 +761,8 @@ namespace drarira.game_object
               wakuAid.x, wakuAid.y, wakuAid.w, wakuAid.h,
               255, 255, 255, a,
               0, 1, 1);
-          float addX = info.pos.X - hpAid.w / 2f + hpAid.w * ((float)info.hp / (float)info.maxHp) / 2;
-          float addW = hpAid.w * ((float)info.hp / (float)info.maxHp);
+          float addX = info.pos.X - hpAid.w / 2f + hpAid.w * ((float)info.hp / info.maxHp) / 2;
+          float addW = hpAid.w * ((float)info.hp / info.maxHp);
           Sprite2D.drawImage(hpTex, addX, info.pos.Y - 60,
               hpAid.x, hpAid.y, addW, hpAid.h,
               255, 255, 255, a,
@@ -929,7 +929,7 @@ namespace drarira.game_object
     {
       if (info.hp <= 0)
       {
-        ShootingInfo.score += (long)info.score * (long)ShootingInfo.elementPow;
+        ShootingInfo.score += (long)info.score * ShootingInfo.elementPow;
 
         int ep = (int)MathHelper.Clamp(info.elementPow * (drarira.shooting_info.ShootingInfo.enemyLevel * 10) * drarira.shooting_info.ShootingInfo.enemyBulletRate, 1, 9999);
         createElementStone(ep, info.stoneLevel, info.pos.X, info.pos.Y);

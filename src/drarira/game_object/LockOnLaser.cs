@@ -17,7 +17,7 @@ namespace drarira.game_object{
 			info.image.init("player_bullet",drarira.image.GameImage.ImageDiv.Animation,0);
 			info.image.a = 0;
 			info.screenDeathFlag = false;
-			info.bounding.div = 0;
+			info.bounding.div = Bounding.NONE;
 			GameObjectInfo target = GameObjectManager.getGameObject(info.target);
 			double length = Math.Sqrt(Math.Abs(target.pos.X - info.pos.X) * 2 + Math.Abs(target.pos.Y - info.pos.Y) * 2);
 			float ra = 0.5f;

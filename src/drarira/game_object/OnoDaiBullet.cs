@@ -29,7 +29,7 @@ namespace drarira.game_object
 
         public override void init(GameObjectInfo info)
         {
-            info.bounding.div = 1;
+            info.bounding.div = Bounding.CIRCLE;
             info.bounding.r = 36.0f;
             info.screenDeathFlag = false;
             info.noLockTargetFlag = true;

@@ -25,7 +25,7 @@ namespace drarira.game_object
         public override void init(GameObjectInfo info)
         {
             info.hp = 1;
-            info.image.init("hikaru", GameImage.ImageDiv.Animation, 0);
+            info.image.init("hikaru", GameImage.ImageDiv.Animation, GameImage.INDEX_ANIME_C);
             initPlayer(info);
             NormalEnemyBullet.bullet2Counter = 0;
 
@@ -60,7 +60,7 @@ namespace drarira.game_object
             //ロック攻撃
             for (int i = 0; i < lockCountList[ShootingInfo.level - 1]; i++)
             {
-                if (ShootingInfo.lockStateList[i] == 2)
+                if (ShootingInfo.lockStateList[i] == ShootingInfo.LOCK_FLAG_SHOOT)
                 {
                     ShootingInfo.lockAttackList[i]--;
                     if (ShootingInfo.lockAttackList[i] <= 0)
@@ -115,7 +115,7 @@ namespace drarira.game_object
                             }
                         }
                         ShootingInfo.lockGage -= 1000;
-                        ShootingInfo.lockStateList[i] = 0;
+                        ShootingInfo.lockStateList[i] = ShootingInfo.LOCK_FLAG_NULL;
                         ShootingInfo.lockTargetList[i] = GameObjectHandle.Null;
                         SoundManager.playSE("player_hacking_attack");
                     }
@@ -131,7 +131,7 @@ namespace drarira.game_object
                     ShootingInfo.magicStopTime = -1;
                 }
 
-                if (ShootingInfo.magicStopTime == LOCK_SHOOT_TIME)
+                if (ShootingInfo.magicStopTime == 30)
                 {
                     EffectManager.effect("magic_stop_time2", GameManager.width / 2, GameManager.height / 2, 0.0f, new Vector3(0, 0, 0), GameObjectHandle.Null);
                     muteki(info, 90);
@@ -199,7 +199,7 @@ namespace drarira.game_object
                 {
                     foreach (GameObjectInfo enemy in GameObjectManager.enemyList)
                     {
-                        if (enemy.bounding.div != 0)
+                        if (enemy.bounding.div != Bounding.NONE)
                         {
                             if (ShootingInfo.bombingCount < 0 || !enemy.bombShieldFlag)
                             {
@@ -252,30 +252,30 @@ namespace drarira.game_object
                 float scrollSpeed = 0;
                 if (input.b2Press)
                 {
-                    if (ShootingInfo.playerType == 0)
+                    if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                     {
                         scrollSpeed = 2.0f;
                     }
-                    else if (ShootingInfo.playerType == 1)
+                    else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                     {
                         scrollSpeed = 1.5f;
                     }
-                    else if (ShootingInfo.playerType == 2)
+                    else if (ShootingInfo.playerType == ShootingInfo.TYPE_C)
                     {
                         scrollSpeed = 2.5f;
                     }
                 }
                 else
                 {
-                    if (ShootingInfo.playerType == 0)
+                    if (ShootingInfo.playerType == ShootingInfo.TYPE_A)
                     {
                         scrollSpeed = 6.5f;
                     }
-                    else if (ShootingInfo.playerType == 1)
+                    else if (ShootingInfo.playerType == ShootingInfo.TYPE_B)
                     {
                         scrollSpeed = 5.0f;
                     }
-                    else if (ShootingInfo.playerType == 2)
+                    else if (ShootingInfo.playerType == ShootingInfo.TYPE_C)
                     {
                         scrollSpeed = 8.0f;
                     }
@@ -415,7 +415,7 @@ namespace drarira.game_object
                     if (ShootingInfo.lockT < LOCK_TIME)
                     {
                         ShootingInfo.lockT++;
-                        float t = ShootingInfo.lockT / (float)20;
+                        float t = ShootingInfo.lockT / (float)LOCK_TIME;
                         float y = Util.bezier(new Vector2(0.0f, 0.0f), new Vector2(0.5f, 0.5f), new Vector2(1.0f, 1.0f), new Vector2(0.9f, 0.0f), t).Y;
                         ShootingInfo.lockR = lockRMaxList[ShootingInfo.level - 1] * y;
 
@@ -433,7 +433,7 @@ namespace drarira.game_object
 
                     for (int i = 0; i < lockCountList[ShootingInfo.level - 1]; i++)
                     {
-                        if (ShootingInfo.lockStateList[i] != 0)
+                        if (ShootingInfo.lockStateList[i] != ShootingInfo.LOCK_FLAG_NULL)
                         {
                             rockOnCount--;
                         }
@@ -441,43 +441,43 @@ namespace drarira.game_object
 
                     if (rockOnCount > 0)
                     {
-                        int lockAttack_ = lockAttack[ShootingInfo.level - 1];
+                        int levelLockAttack = lockAttack[ShootingInfo.level - 1];
                         for (int i = 0; i < GameObjectManager.enemyList.Count; i++)
                         {
-                            GameObjectInfo object_ = GameObjectManager.enemyList[i];
-                            if (!object_.noLockTargetFlag && !object_.hackingFlag && (info.pos.X - object_.pos.X) * (info.pos.X - object_.pos.X) + (info.pos.Y - object_.pos.Y) * (info.pos.Y - object_.pos.Y) <= ShootingInfo.lockR * ShootingInfo.lockR && object_.lockWait > 10 && object_.hp > 0)
+                            GameObjectInfo enemy = GameObjectManager.enemyList[i];
+                            if (!enemy.noLockTargetFlag && !enemy.hackingFlag && (info.pos.X - enemy.pos.X) * (info.pos.X - enemy.pos.X) + (info.pos.Y - enemy.pos.Y) * (info.pos.Y - enemy.pos.Y) <= ShootingInfo.lockR * ShootingInfo.lockR && enemy.lockWait > 10 && enemy.hp > 0)
                             {
                                 int lockAttackSUM = 0;
-                                for (int j = 0; j < object_.lockCount; j++)
+                                for (int j = 0; j < enemy.lockCount; j++)
                                 {
-                                    lockAttackSUM += (int)(Math.Pow(j + 1, 2.0f - object_.lockDefense) * lockAttack_);
+                                    lockAttackSUM += (int)(Math.Pow(j + 1, 2.0f - enemy.lockDefense) * levelLockAttack);
                                 }
-                                if (object_.lockCount == 0 || object_.hp > lockAttackSUM)
+                                if (enemy.lockCount == 0 || enemy.hp > lockAttackSUM)
                                 {
                                     for (int j = 0; j < lockCountList[ShootingInfo.level - 1]; j++)
                                     {
-                                        if (ShootingInfo.lockStateList[j] == 0)
+                                        if (ShootingInfo.lockStateList[j] == ShootingInfo.LOCK_FLAG_NULL)
                                         {
-                                            ShootingInfo.lockStateList[j] = 1;
-                                            ShootingInfo.lockTargetList[j] = object_.getHandle();
-                                            ShootingInfo.lockAttackOverlap[j] = object_.lockCount + 1;
+                                            ShootingInfo.lockStateList[j] = ShootingInfo.LOCK_FLAG_LOCK;
+                                            ShootingInfo.lockTargetList[j] = enemy.getHandle();
+                                            ShootingInfo.lockAttackOverlap[j] = enemy.lockCount + 1;
                                             break;
                                         }
                                     }
 
-                                    object_.lockCount++;
-                                    object_.lockWait = 0;
+                                    enemy.lockCount++;
+                                    enemy.lockWait = 0;
                                     rockOnCount--;
-                                    object_.lockEffectHandle.delete(LOCK_SHOOT_TIME);
-                                    lockAttackSUM += (int)(Math.Pow(object_.lockCount, 2.0f - object_.lockDefense) * lockAttack_);
-                                    if (object_.hp > lockAttackSUM || object_.bossFlag)
+                                    enemy.lockEffectHandle.delete(LOCK_SHOOT_TIME);
+                                    lockAttackSUM += (int)(Math.Pow(enemy.lockCount, 2.0f - enemy.lockDefense) * levelLockAttack);
+                                    if (enemy.hp > lockAttackSUM || enemy.bossFlag)
                                     {
-                                        object_.lockEffectHandle = EffectManager.effect("player_lock", object_.pos.X, object_.pos.Y, 0.0f, new Vector3(0, 0, 0), object_.getHandle());
+                                        enemy.lockEffectHandle = EffectManager.effect("player_lock", enemy.pos.X, enemy.pos.Y, 0.0f, new Vector3(0, 0, 0), enemy.getHandle());
                                     }
                                     else
                                     {
-                                        object_.lockEffectHandle = EffectManager.effect("player_lock_red", object_.pos.X, object_.pos.Y, 0.0f, new Vector3(0, 0, 0), object_.getHandle());
-                                        object_.deathLockFlag = true;
+                                        enemy.lockEffectHandle = EffectManager.effect("player_lock_red", enemy.pos.X, enemy.pos.Y, 0.0f, new Vector3(0, 0, 0), enemy.getHandle());
+                                        enemy.deathLockFlag = true;
                                     }
                                     SoundManager.playSE("sandy_target");
                                 }
@@ -495,9 +495,9 @@ namespace drarira.game_object
                     bool lockFlag = false;
                     for (int i = 0; i < lockCountList[ShootingInfo.level - 1]; i++)
                     {
-                        if (ShootingInfo.lockStateList[i] == 1)
+                        if (ShootingInfo.lockStateList[i] == ShootingInfo.LOCK_FLAG_LOCK)
                         {
-                            ShootingInfo.lockStateList[i] = 2;
+                            ShootingInfo.lockStateList[i] = ShootingInfo.LOCK_FLAG_SHOOT;
                             ShootingInfo.lockAttackList[i] = LOCK_SHOOT_TIME;
 
                             GameObjectInfo target = GameObjectManager.getGameObject(ShootingInfo.lockTargetList[i]);
@@ -540,7 +540,7 @@ namespace drarira.game_object
                         }
                         else
                         {
-                            ShootingInfo.magicButtonTime = LOCK_SHOOT_TIME;
+                            ShootingInfo.magicButtonTime = 30;
                         }
                     }
                 }
@@ -604,15 +604,15 @@ namespace drarira.game_object
                     if (ShootingInfo.mutekiTime <= 0)
                     {
                         ShootingInfo.mutekiTime = -1;
-                        info.mutekiHandle.delete(LOCK_SHOOT_TIME);
+                        info.mutekiHandle.delete(30);
                         info.attack = 5;
                     }
                 }
 
                 const int addition = 3;
-                const int return_ = 2;
-                const int max = 1;
-                const int rot = 10;
+                const int back = 2;
+                const int step = 1;
+                const int rotMax = 10;
 
                 if (rotAdd < 0)
                 {
@@ -622,11 +622,11 @@ namespace drarira.game_object
                     }
                     else
                     {
-                        info.rot -= max;
+                        info.rot -= step;
                     }
-                    if (info.rot < rot * -1)
+                    if (info.rot < rotMax * -1)
                     {
-                        info.rot = rot * -1;
+                        info.rot = rotMax * -1;
                     }
                 }
                 else if (rotAdd > 0)
@@ -637,18 +637,18 @@ namespace drarira.game_object
                     }
                     else
                     {
-                        info.rot += max;
+                        info.rot += step;
                     }
-                    if (info.rot > rot)
+                    if (info.rot > rotMax)
                     {
-                        info.rot = rot;
+                        info.rot = rotMax;
                     }
                 }
                 else
                 {
                     if (info.rot > 0)
                     {
-                        info.rot -= return_;
+                        info.rot -= back;
                         if (info.rot < 0)
                         {
                             info.rot = 0;
@@ -656,7 +656,7 @@ namespace drarira.game_object
                     }
                     else if (info.rot < 0)
                     {
-                        info.rot += return_;
+                        info.rot += back;
                         if (info.rot > 0)
                         {
                             info.rot = 0;
@@ -668,7 +668,7 @@ namespace drarira.game_object
                 {
                     info.image.animeNo = GameImage.INDEX_ANIME_C;
                 }
-                else if (info.rot < 0 && (-info.rot) < rot)
+                else if (info.rot < 0 && (-info.rot) < rotMax)
                 {
                     info.image.animeNo = GameImage.INDEX_ANIME_LSMALL;
                 }
@@ -676,7 +676,7 @@ namespace drarira.game_object
                 {
                     info.image.animeNo = GameImage.INDEX_ANIME_L;
                 }
-                else if (info.rot > 0 && info.rot < rot)
+                else if (info.rot > 0 && info.rot < rotMax)
                 {
                     info.image.animeNo = GameImage.INDEX_ANIME_RSMALL;
                 }
@@ -701,7 +701,7 @@ namespace drarira.game_object
             muteki(info, (300 + 9 + 1) + 60);
             ShootingInfo.bombingCount = 300 + 9 + 1;
             EffectManager.effect("player_bomb", GameManager.width / 2f, GameManager.height / 2f, 0.0f, new Vector3(0, 0, 0), GameObjectHandle.Null);
-            GameObjectManager.fadeBackground(LOCK_SHOOT_TIME, 10, 300, 200);
+            GameObjectManager.fadeBackground(30, 10, 300, 200);
             SoundManager.playSE("player_bomb_voice_start", false);
             SoundManager.playSE("player_bomb_prev", false);
             ShootingInfo.magicButtonTime = -1;
@@ -766,11 +766,11 @@ namespace drarira.game_object
             }
             info.image.a = 0;
             info.hp = 1;
-            info.bounding.div = 0;
+            info.bounding.div = Bounding.NONE;
 
             for (int i = 0; i < lockCountList[ShootingInfo.level - 1]; i++)
             {
-                if (ShootingInfo.lockStateList[i] == 1)
+                if (ShootingInfo.lockStateList[i] == ShootingInfo.LOCK_FLAG_LOCK)
                 {
                     GameObjectInfo target = GameObjectManager.getGameObject(ShootingInfo.lockTargetList[i]);
                     if (target != null)
@@ -781,7 +781,7 @@ namespace drarira.game_object
                         target.lockEffectHandle.delete(10);
                     }
 
-                    ShootingInfo.lockStateList[i] = 0;
+                    ShootingInfo.lockStateList[i] = ShootingInfo.LOCK_FLAG_NULL;
                     ShootingInfo.lockTargetList[i] = GameObjectHandle.Null;
                 }
             }
@@ -796,12 +796,12 @@ namespace drarira.game_object
         {
             info.pos.X = 290;
             info.pos.Y = 450;
-            info.bounding.div = 1;
+            info.bounding.div = Bounding.CIRCLE;
             info.bounding.r = 2;
             info.image.a = 0;
             info.attack = 0;
             info.image.animeNo = GameImage.INDEX_ANIME_C;
-            ShootingInfo.startCount = LOCK_SHOOT_TIME;
+            ShootingInfo.startCount = 30;
         }
     }
 }

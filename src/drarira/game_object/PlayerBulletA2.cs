@@ -14,7 +14,7 @@ namespace drarira.game_object{
 			// 属性を設定
 			info.image.init("player_bullet",drarira.image.GameImage.ImageDiv.Animation,0);
 			info.image.a = 180;
-			info.bounding.div = 2;
+			info.bounding.div = Bounding.BOX;
 			info.bounding.w = 40;
 			info.bounding.h = 40;
 		}

@@ -36,7 +36,6 @@ namespace drarira.game_object
         public void init(object o)
         {
             MoverInfo info = (MoverInfo)o;
-            GameObjectInfo self = GameObjectManager.getGameObject(info.goInfo);
             info.fVal[9] = 0;//原点～オブジェクトの移動距離
             info.fVal[10] = info.fVal[2];//オブジェクトの傾き
         }
@@ -51,7 +50,7 @@ namespace drarira.game_object
             {
                 if (ShootingInfo.magicStopSlowFlag)
                 {
-                    info.fVal[9] += info.fVal[8] * 0.1f;
+                    info.fVal[9] += info.fVal[8] * ShootingInfo.MAGIC_STOP_SLOW;
                 }
                 else
                 {
@@ -62,7 +61,7 @@ namespace drarira.game_object
             {
                 if (ShootingInfo.magicStopSlowFlag)
                 {
-                    info.fVal[10] += info.fVal[7] * 0.1f;
+                    info.fVal[10] += info.fVal[7] * ShootingInfo.MAGIC_STOP_SLOW;
                 }
                 else
                 {

@@ -23,7 +23,7 @@ namespace drarira.game_object
             info.info.iVal[0] = changeMargin;//targetに向きを変えるまでの間隔
             info.info.iVal[1] = changeCount;//targetに向きを変える回数
             info.info.fVal[0] = changeMaxD;
-            info.info.iVal[2] = 0;//changeCount
+            info.info.iVal[2] = 0;
             info.info.iVal[3] = 0;
             info.info.fVal[1] = d;
 

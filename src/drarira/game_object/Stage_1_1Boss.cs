@@ -53,7 +53,7 @@ namespace drarira.game_object
             ShootingInfo.boss = info;
 
            
-            info.bounding.div = 2;
+            info.bounding.div = Bounding.BOX;
             info.bounding.w = 130;
             info.bounding.h = 120;
 

@@ -14,7 +14,7 @@ namespace drarira.game_object{
 		override public void init(GameObjectInfo info){
 			info.image.init("maru_zako",drarira.image.GameImage.ImageDiv.Animation,0);
 			info.image.scale(1.2f);
-			info.bounding.div = 2;
+			info.bounding.div = Bounding.BOX;
 			info.bounding.w = 40;
 			info.bounding.h = 40;
 			info.screenDeathFlag = false;

@@ -47,7 +47,7 @@ namespace drarira.game_object
             ShootingInfo.bossMaxHp = info.hp;
             ShootingInfo.bossHpStockAttack = 0;
             ShootingInfo.bossHpStock = 0;
-            info.bounding.div = 2;
+            info.bounding.div = Bounding.BOX;
             info.bounding.w = 150;
             info.bounding.h = 130;
             info.childImage[0].x = (4f * ((float) Math.Cos((double) MathHelper.ToRadians((float) (info.frame * 8))))) - 140f;

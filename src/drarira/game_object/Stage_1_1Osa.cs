@@ -3,7 +3,7 @@ namespace drarira.game_object {
 		public override void init(GameObjectInfo info) {
 			info.image.init("middle_zako", drarira.image.GameImage.ImageDiv.Animation, 0);
 			info.image.scale(1.2f);
-			info.bounding.div = 2;
+			info.bounding.div = Bounding.BOX;
 			info.bounding.w = 200;
 			info.bounding.h = 110;
 			info.level = drarira.shooting_info.ShootingInfo.enemyLevel;

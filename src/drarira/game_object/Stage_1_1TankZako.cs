@@ -16,7 +16,7 @@ namespace drarira.game_object{
 		override public void init(GameObjectInfo info){
 			info.image.init("tank_zako.png",drarira.image.GameImage.ImageDiv.AnimationImage,0);
 			info.image.scale(1.2f);
-			info.bounding.div = 2;
+			info.bounding.div = Bounding.BOX;
 			info.bounding.w = 40;
 			info.bounding.h = 40;
 			info.screenDeathFlag = false;

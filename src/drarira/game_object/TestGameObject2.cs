@@ -8,7 +8,7 @@ public class TestGameObject2 : GameObject
     public override void init(GameObjectInfo info)
     {
         info.image.init("player_bullet", GameImage.ImageDiv.Animation, 0);
-        info.bounding.div = 2;
+        info.bounding.div = Bounding.BOX;
         info.bounding.w = 40;
         info.bounding.h = 40;
     }

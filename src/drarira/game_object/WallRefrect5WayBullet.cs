@@ -32,7 +32,7 @@ namespace drarira.game_object
 
         public override void init(GameObjectInfo info)
         {
-            info.bounding.div = 1;
+            info.bounding.div = Bounding.CIRCLE;
             info.bounding.r = 4.0f;
             info.iVal[0] = 0;//跳ね返った回数
         }
