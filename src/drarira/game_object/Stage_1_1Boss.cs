@@ -73,7 +73,7 @@ namespace drarira.game_object
 
             info.screenDeathFlag = false;
 
-            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, 290.0f, 150.0f), 15.0f, -0.035f, 3.0f, 2, Util.length(info.pos.X, info.pos.Y, 290.0f, 150.0f));
+            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, 290.0f, 150.0f), 15.0f, -0.035f, 3.0f, BasicMover.STOP_LEN, Util.length(info.pos.X, info.pos.Y, 290.0f, 150.0f));
             info.moverInfo.info.goInfo = info.getHandle();
 
             info.fVal[0] = 30.0f;
@@ -143,12 +143,12 @@ namespace drarira.game_object
                         if (info.iVal[10] > 3)
                         {
                             var dir = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y);
-                            float num = 20.0f;
+                            float spread = 20.0f;
                             var bulletNum = 8;
-                            var startDir = dir - num / 2.0f;
+                            var startDir = dir - spread / 2.0f;
                             for (int i = 0; i < bulletNum; i++)
                             {
-                                var deg = startDir + (num / (bulletNum - 1)) * i;
+                                var deg = startDir + (spread / (bulletNum - 1)) * i;
                                 GameObjectManager.initMover(NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(deg, 6.0f));
                             }
 
@@ -524,7 +524,7 @@ namespace drarira.game_object
                                 }
                             }
 
-                            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, x, y), speed, -0.05f, 3.0f, 2, Util.length(info.pos.X, info.pos.Y, x, y));
+                            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, x, y), speed, -0.05f, 3.0f, BasicMover.STOP_LEN, Util.length(info.pos.X, info.pos.Y, x, y));
                             info.moverInfo.info.goInfo = info.getHandle();
                             info.iVal[11] = 0;
                         }
@@ -785,7 +785,7 @@ namespace drarira.game_object
                                 }
                             }
 
-                            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, x, y), speed, -0.05f, 3.0f, 2, Util.length(info.pos.X, info.pos.Y, x, y));
+                            info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, x, y), speed, -0.05f, 3.0f, BasicMover.STOP_LEN, Util.length(info.pos.X, info.pos.Y, x, y));
                             info.moverInfo.info.goInfo = info.getHandle();
                             info.iVal[11] = 0;
                         }
@@ -847,7 +847,7 @@ namespace drarira.game_object
 
                     info.movingFlag = true;
 
-                    info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, 290.0f, 200.0f), 11.0f, -0.05f, 3.0f, 2, Util.length(info.pos.X, info.pos.Y, 290.0f, 200.0f));
+                    info.moverInfo = BasicMover.create(Util.toDegrees(info.pos.X, info.pos.Y, 290.0f, 200.0f), 11.0f, -0.05f, 3.0f, BasicMover.STOP_LEN, Util.length(info.pos.X, info.pos.Y, 290.0f, 200.0f));
                     info.moverInfo.info.goInfo = info.getHandle();
 
                     if (info.pos.X < 290)
@@ -924,21 +924,20 @@ namespace drarira.game_object
         {
             if (ShootingInfo.bossTime > 0)
             {
-                int num = (int)MathHelper.Clamp(info.elementPow * (ShootingInfo.enemyLevel * 10) * ShootingInfo.enemyBulletRate, 1, 9999);
-                int num2 = GameObjectManager.enemyBList.Count;
-                int num3 = 0;
-                for (int i = 0; i < num2; i++)
+                int stoneCount = (int)MathHelper.Clamp(info.elementPow * (ShootingInfo.enemyLevel * 10) * ShootingInfo.enemyBulletRate, 1, 9999);
+                int bulletCount = GameObjectManager.enemyBList.Count;
+                for (int i = 0; i < bulletCount; i++)
                 {
-                    GameObjectManager.createElementStone(num / 10, info.stoneLevel, GameObjectManager.enemyBList[num3].pos.X, GameObjectManager.enemyBList[num3].pos.Y);
+                    GameObjectManager.createElementStone(stoneCount / 10, info.stoneLevel, GameObjectManager.enemyBList[0].pos.X, GameObjectManager.enemyBList[0].pos.Y);
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }
-                ShootingInfo.score = (long)info.score * (long)ShootingInfo.elementPow;
-                GameObjectManager.createElementStone(num, info.stoneLevel, info.pos.X, info.pos.Y);
+                ShootingInfo.score = (long)info.score * ShootingInfo.elementPow;
+                GameObjectManager.createElementStone(stoneCount, info.stoneLevel, info.pos.X, info.pos.Y);
             }
             else
             {
-                int num2 = GameObjectManager.enemyBList.Count;
-                for (int i = 0; i < num2; i++)
+                int bulletCount = GameObjectManager.enemyBList.Count;
+                for (int i = 0; i < bulletCount; i++)
                 {
                     GameObjectManager.death(GameObjectManager.enemyBList[0]);
                 }

@@ -19,14 +19,7 @@ namespace drarira.game_object{
 			info.bounding.h = 40;
 			info.screenDeathFlag = false;
 			info.level = shooting_info.ShootingInfo.enemyLevel;
-			float i0 = info.dd;
-			float i1 = info.turnD;
-			int i2 = (int)info.curvePow;
-			int i4 = (int)info.turnA;
-			float i5 = info.s;
-			float i7 = 0;
-			float i9 = 0;
-			info.moverInfo = SearchMover.create(GameObjectManager.player.getHandle(),i0,i1,i2,i4,i5,i7,i9);
+			info.moverInfo = SearchMover.create(GameObjectManager.player.getHandle(),info.dd,info.turnD,(int)info.curvePow,(int)info.turnA,info.s,0,0);
 			info.moverInfo.info.goInfo = info.getHandle();
 		}
 		/// <summary>

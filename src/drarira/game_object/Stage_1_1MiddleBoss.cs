@@ -50,10 +50,10 @@ namespace drarira.game_object
             info.bounding.div = Bounding.BOX;
             info.bounding.w = 150;
             info.bounding.h = 130;
-            info.childImage[0].x = (4f * ((float) Math.Cos((double) MathHelper.ToRadians((float) (info.frame * 8))))) - 140f;
-            info.childImage[0].y = (4f * ((float) Math.Sin((double) MathHelper.ToRadians((float) (info.frame * 8))))) + 50f;
-            info.childImage[1].x = (4f * ((float) Math.Cos((double) MathHelper.ToRadians((float) ((-info.frame * 8) + 180))))) + 140f;
-            info.childImage[1].y = (4f * ((float) Math.Sin((double) MathHelper.ToRadians((float) ((-info.frame * 8) + 180))))) + 50f;
+            info.childImage[0].x = (4f * ((float) Math.Cos(MathHelper.ToRadians(info.frame * 8)))) - 140f;
+            info.childImage[0].y = (4f * ((float) Math.Sin(MathHelper.ToRadians(info.frame * 8)))) + 50f;
+            info.childImage[1].x = (4f * ((float) Math.Cos(MathHelper.ToRadians((-info.frame * 8) + 180)))) + 140f;
+            info.childImage[1].y = (4f * ((float) Math.Sin(MathHelper.ToRadians((-info.frame * 8) + 180)))) + 50f;
             info.iVal[0] = 0;
             info.iVal[1] = 0;
             info.iVal[5] = 40;
@@ -99,10 +99,10 @@ namespace drarira.game_object
                                 float aimAngle = Util.toDegrees(info.pos.X, info.pos.Y, GameObjectManager.player.pos.X, GameObjectManager.player.pos.Y);
                                 float spread = 20f;
                                 count = 8;
-                                baseAngle = aimAngle - (((float) spread) / 2f);
+                                baseAngle = aimAngle - (spread / 2f);
                                 for (int i = 0; i < count; i++)
                                 {
-                                    angle = baseAngle + ((spread / ((float) (count - 1))) * i);
+                                    angle = baseAngle + ((spread / (count - 1)) * i);
                                     GameObjectManager.initMover(NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(angle, 6f));
                                 }
                                 NormalEnemyBullet.playBullet2Se();
@@ -125,9 +125,9 @@ namespace drarira.game_object
                 }
             }
             info.iVal[11]++;
-            if (info.iVal[11] > 0x802)
+            if (info.iVal[11] > 2050)
             {
-                if (info.iVal[11] < 0x83e)
+                if (info.iVal[11] < 2110)
                 {
                     if (info.iVal[0] == 0)
                     {
@@ -146,13 +146,13 @@ namespace drarira.game_object
                         float rangeX = 350f;
                         float rangeY = 100f;
                         float period = 450f;
-                        info.pos.X = ((rangeX * ((float) Math.Sin((double) info.fVal[2]))) / 3.1415927f) + info.fVal[0];
-                        info.pos.Y = ((rangeY * ((float) Math.Sin((double) info.fVal[3]))) / 3.1415927f) + info.fVal[1];
-                        info.fVal[2] += (float) ((2.0 * 3.1415926535897931) / ((double) period));
-                        info.fVal[3] += (float) ((2.0 * 2.0 * 3.1415926535897931) / ((double) period));
+                        info.pos.X = ((rangeX * ((float) Math.Sin(info.fVal[2]))) / MathHelper.Pi) + info.fVal[0];
+                        info.pos.Y = ((rangeY * ((float) Math.Sin(info.fVal[3]))) / MathHelper.Pi) + info.fVal[1];
+                        info.fVal[2] += (float) ((2.0 * Math.PI) / period);
+                        info.fVal[3] += (float) ((2.0 * 2.0 * Math.PI) / period);
                     }
                 }
-                else if (info.iVal[11] == 0x83e)
+                else if (info.iVal[11] == 2110)
                 {
                     GameObjectManager.moverManager.dispose(info.moverInfo);
                     info.movingFlag = true;
@@ -365,7 +365,7 @@ namespace drarira.game_object
                             info.iVal[5]++;
                             if (info.iVal[5] > 40)
                             {
-                                if (info.iVal[5] == 0x29)
+                                if (info.iVal[5] == 41)
                                 {
                                     SoundManager.playSE("bullet1", true);
                                 }
@@ -379,7 +379,7 @@ namespace drarira.game_object
                             info.iVal[7]++;
                             if (info.iVal[7] > 40)
                             {
-                                if (info.iVal[7] == 0x29)
+                                if (info.iVal[7] == 41)
                                 {
                                     SoundManager.playSE("bullet1", true);
                                 }
@@ -435,16 +435,16 @@ namespace drarira.game_object
                     float rangeX = 350f;
                     float rangeY = 100f;
                     float period = 450f;
-                    info.pos.X = ((rangeX * ((float) Math.Sin((double) info.fVal[2]))) / 3.1415927f) + info.fVal[0];
-                    info.pos.Y = ((rangeY * ((float) Math.Sin((double) info.fVal[3]))) / 3.1415927f) + info.fVal[1];
-                    info.fVal[2] += (float) ((2.0 * 3.1415926535897931) / ((double) period));
-                    info.fVal[3] += (float) ((2.0 * 2.0 * 3.1415926535897931) / ((double) period));
+                    info.pos.X = ((rangeX * ((float) Math.Sin(info.fVal[2]))) / MathHelper.Pi) + info.fVal[0];
+                    info.pos.Y = ((rangeY * ((float) Math.Sin(info.fVal[3]))) / MathHelper.Pi) + info.fVal[1];
+                    info.fVal[2] += (float) ((2.0 * Math.PI) / period);
+                    info.fVal[3] += (float) ((2.0 * 2.0 * Math.PI) / period);
                 }
             }
-            info.childImage[0].x = (4f * ((float) Math.Cos((double) MathHelper.ToRadians((float) (info.frame * 4))))) - 140f;
-            info.childImage[0].y = (4f * ((float) Math.Sin((double) MathHelper.ToRadians((float) (info.frame * 4))))) + 50f;
-            info.childImage[1].x = (4f * ((float) Math.Cos((double) MathHelper.ToRadians((float) ((-info.frame * 4) + 180))))) + 140f;
-            info.childImage[1].y = (4f * ((float) Math.Sin((double) MathHelper.ToRadians((float) ((-info.frame * 4) + 180))))) + 50f;
+            info.childImage[0].x = (4f * ((float) Math.Cos(MathHelper.ToRadians(info.frame * 4)))) - 140f;
+            info.childImage[0].y = (4f * ((float) Math.Sin(MathHelper.ToRadians(info.frame * 4)))) + 50f;
+            info.childImage[1].x = (4f * ((float) Math.Cos(MathHelper.ToRadians((-info.frame * 4) + 180)))) + 140f;
+            info.childImage[1].y = (4f * ((float) Math.Sin(MathHelper.ToRadians((-info.frame * 4) + 180)))) + 50f;
             info.frame++;
         }
 
@@ -462,8 +462,8 @@ namespace drarira.game_object
                 SoundManager.playSE("element_field_end2", true);
                 GameManager.shake(6, 10f, 40f, 3, GameManager.ShakeTarget.Shooting);
                 GameObjectManager.shockBlur(info.pos.X, info.pos.Y);
-                ShootingInfo.score = (long) info.score * (long) ShootingInfo.elementPow;
-                int stoneCount = (int) MathHelper.Clamp((float) (((info.elementPow * (ShootingInfo.enemyLevel * 10)) * ShootingInfo.enemyBulletRate)), 1f, 9999f);
+                ShootingInfo.score = (long) info.score * ShootingInfo.elementPow;
+                int stoneCount = (int) MathHelper.Clamp((info.elementPow * (ShootingInfo.enemyLevel * 10)) * ShootingInfo.enemyBulletRate, 1f, 9999f);
                 GameObjectManager.createElementStone(stoneCount, info.stoneLevel, info.pos.X, info.pos.Y);
                 int bulletCount = GameObjectManager.enemyBList.Count;
                 for (int i = 0; i < bulletCount; i++)

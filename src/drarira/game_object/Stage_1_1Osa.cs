@@ -40,10 +40,10 @@ namespace drarira.game_object {
 							if (info.iVal[3] > 5) {
 								float d = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
 								float range = 10f;
-								int num = 4;
-								float num2 = d - range / 2f;
-								for (int i = 0; i < num; i++) {
-									float degree = num2 + range / (float)(num - 1) * (float)i;
+								int ways = 4;
+								float startD = d - range / 2f;
+								for (int i = 0; i < ways; i++) {
+									float degree = startD + range / (ways - 1) * i;
 									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree, 3f));
 								}
 								game_object.NormalEnemyBullet.playBullet2Se();
@@ -51,12 +51,12 @@ namespace drarira.game_object {
 							}
 						}else if (info.level == 3) {
 							if (info.iVal[3] > 3) {
-								float d2 = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
-								float range2 = 20f;
-								int num3 = 8;
-								float num4 = d2 - range2 / 2f;
-								for (int i = 0; i < num3; i++) {
-									float degree = num4 + range2 / (float)(num3 - 1) * (float)i;
+								float d = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
+								float range = 20f;
+								int ways = 8;
+								float startD = d - range / 2f;
+								for (int i = 0; i < ways; i++) {
+									float degree = startD + range / (ways - 1) * i;
 									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree, 6f));
 								}
 								game_object.NormalEnemyBullet.playBullet2Se();
@@ -87,10 +87,10 @@ namespace drarira.game_object {
 							game_object.NormalEnemyBullet.playBullet2Se();
 						}
 						if (info.iVal[3] % 350 == 250 && info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-							float d3 = util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3, 4f));
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3 + 20f, 4f));
-							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d3 - 20f, 4f));
+							float d = util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d, 4f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d + 20f, 4f));
+							game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(d - 20f, 4f));
 							game_object.NormalEnemyBullet.playBullet2Se();
 						}
 					}
@@ -108,20 +108,20 @@ namespace drarira.game_object {
 							}
 						}
 						if (info.iVal[3] % 50 == 0 && info.frame >= 150 && info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-							float degree = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
+							float d = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
 							float range = 120f;
-							int num = 8;
+							int ways = 8;
 							if (info.iVal[3] / 50 % 2 == 0) {
-								float num2 = degree - range / 2f;
-								for (int i = 0; i < num; i++) {
-									float degree3 = num2 + range / (float)(num - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree3, 4.5f));
+								float startD = d - range / 2f;
+								for (int i = 0; i < ways; i++) {
+									float degree = startD + range / (ways - 1) * i;
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree, 4.5f));
 								}
 							}else {
-								float num2 = degree - range / 2f + range / (float)(num - 1) / 2f;
-								for (int i = 0; i < num - 1; i++) {
-									float degree3 = num2 + range / (float)(num - 1) * (float)i;
-									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(degree3, 4.5f));
+								float startD = d - range / 2f + range / (ways - 1) / 2f;
+								for (int i = 0; i < ways - 1; i++) {
+									float degree = startD + range / (ways - 1) * i;
+									game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(degree, 4.5f));
 								}
 							}
 							sound.SoundManager.playSE("bullet1", true);
@@ -142,23 +142,23 @@ namespace drarira.game_object {
 							}
 						}
 						if (info.iVal[3] % 40 == 0 && info.frame >= 150 && info.pos.X >= 0 && info.pos.Y >= 0 && info.pos.X <= canvas.GameManager.width && info.pos.Y <= canvas.GameManager.height) {
-							float degree2 = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
-							float range2 = 160f;
-							int num3 = 8;
+							float d = drarira.util.Util.toDegrees(info.pos.X, info.pos.Y, game_object.GameObjectManager.player.pos.X, game_object.GameObjectManager.player.pos.Y);
+							float range = 160f;
+							int ways = 8;
 							if (info.iVal[3] / 40 % 2 == 0) {
-								float num4 = degree2 - range2 / 2f;
-								for (int i = 0; i < num3; i++) {
-									float num5 = num4 + range2 / (float)(num3 - 1) * (float)i;
+								float startD = d - range / 2f;
+								for (int i = 0; i < ways; i++) {
+									float degree = startD + range / (ways - 1) * i;
 									for (int j = 0; j < 5; j++) {
-										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
+										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "blue_maru_bullet"), BasicMover.create(degree - 4f + j * 2, 6f));
 									}
 								}
 							}else {
-								float num4 = degree2 - range2 / 2f + range2 / (float)(num3 - 1) / 2f;
-								for (int i = 0; i < num3 - 1; i++) {
-									float num5 = num4 + range2 / (float)(num3 - 1) * (float)i;
+								float startD = d - range / 2f + range / (ways - 1) / 2f;
+								for (int i = 0; i < ways - 1; i++) {
+									float degree = startD + range / (ways - 1) * i;
 									for (int j = 0; j < 5; j++) {
-										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(num5 - 4f + (float)(j * 2), 6f));
+										game_object.GameObjectManager.initMover(game_object.NormalEnemyBullet.create(info.pos.X, info.pos.Y, "orange_ring_bullet"), BasicMover.create(degree - 4f + j * 2, 6f));
 									}
 								}
 							}

@@ -124,17 +124,17 @@ namespace drarira.game_object{
 				}
 				info.iVal[1] += 10;
 				// 角度を回収
-				float zw = (drarira.util.Util.toDegrees(info.pos.X,info.pos.Y,GameObjectManager.player.pos.X,GameObjectManager.player.pos.Y) - 90) % 360;
-				if(Math.Abs(zw - info.dVal[0]) >= 180){
+				float targetD = (drarira.util.Util.toDegrees(info.pos.X,info.pos.Y,GameObjectManager.player.pos.X,GameObjectManager.player.pos.Y) - 90) % 360;
+				if(Math.Abs(targetD - info.dVal[0]) >= 180){
 					// 負へ
-					if(zw > info.dVal[0]){
-						zw = (360 - zw) * -1;
+					if(targetD > info.dVal[0]){
+						targetD = (360 - targetD) * -1;
 					}else{
-						zw = zw + 360;
+						targetD = targetD + 360;
 					}
 				}
 				// 最短距離回転のアルゴリズム
-				info.dVal[0] = (float)MathHelper.Lerp((float)info.dVal[0],zw,0.04f) % 360;
+				info.dVal[0] = MathHelper.Lerp((float)info.dVal[0],targetD,0.04f) % 360;
 			
 				info.image.d = info.iVal[0] - 90;
 				info.childImage[2].d = (float)info.dVal[0];
