@@ -301,7 +301,7 @@ namespace kimigamitahikari3
 
             if (timeSinceLastUpdate > updateInterval)
             {
-                fps = (float) framecount / (float)timeSinceLastUpdate;
+                fps = (float) framecount / timeSinceLastUpdate;
                 framecount = 0;
                 timeSinceLastUpdate -= updateInterval;
                 Window.Title = "君が見た光３ [FPS: " + String.Format("{0:F1}", GameManager.fps) + "]";

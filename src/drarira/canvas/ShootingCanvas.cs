@@ -54,8 +54,8 @@ namespace drarira.canvas
 
             //エフェクト初期化
             GameObjectManager.init(content);
-            GameManager.lowVertexEffectManager.resize((float)GameManager.width, (float)GameManager.height);
-            GameManager.highVertexEffectManager.resize((float)GameManager.width, (float)GameManager.height);
+            GameManager.lowVertexEffectManager.resize(GameManager.width, GameManager.height);
+            GameManager.highVertexEffectManager.resize(GameManager.width, GameManager.height);
 
             //ステージの初期化
             stageManager.init(3, content);
@@ -157,7 +157,7 @@ namespace drarira.canvas
             //シューティングを描画
             GameManager.setRenderTarget(GameManager.RenderTarget.Shooting);
             GameManager.graphicsDevice.Clear(Color.Black);
-            BloomPostEffect.setRenderTarget(stageManager.bloomSetting, (RenderTarget2D)GameManager.getRenderTargetTexture(GameManager.RenderTarget.Shooting));
+            BloomPostEffect.setRenderTarget(stageManager.bloomSetting, GameManager.getRenderTargetTexture(GameManager.RenderTarget.Shooting));
             stageManager.paint(GameManager.graphicsDevice, GameManager.backgroundEffectManager, ShootingInfo.backgroundEffectBloomFlag);
 
             BloomPostEffect.draw();
@@ -224,11 +224,11 @@ namespace drarira.canvas
                 AnimationImageData boss_gage_bar = GameManager.animationManager.imageList["boss_gage_bar.png"];
                 Texture2D tex_boss_gage_bar = ResourceManager.getInstance().getTexture(GameManager.ANIMATION_TEX_NAME + boss_gage_bar.texNo);
 
-                float w1 = 15;
+                float gageY = 15;
                 float alphaRate = 1f;
                 if (ShootingInfo.bossGageIn >= 0)
                 {
-                    w1 = -10 + (25f / 30f) * ShootingInfo.bossGageIn;
+                    gageY = -10 + (25f / 30f) * ShootingInfo.bossGageIn;
                     alphaRate = (1f / 30f) * ShootingInfo.bossGageIn;
                     ShootingInfo.bossGageIn++;
                     if (ShootingInfo.bossGageIn >= 30)
@@ -242,14 +242,14 @@ namespace drarira.canvas
                 {
                     Sprite2D.drawImage(
                           tex_boss_hp_stock,
-                          11 + (11 * (8 - i)), w1,
+                          11 + (11 * (8 - i)), gageY,
                           boss_hp_stock.x, boss_hp_stock.y, boss_hp_stock.w, boss_hp_stock.h,
                           255, 255, 255, (byte)(200 * alphaRate));
                 }
 
                 Sprite2D.drawImage(
                     tex_boss_gage_bar_under,
-                    261, w1,
+                    261, gageY,
                     boss_gage_bar_under.x, boss_gage_bar_under.y, boss_gage_bar_under.w, boss_gage_bar_under.h,
                     255, 255, 255, (byte)(200 * alphaRate));
 
@@ -258,14 +258,14 @@ namespace drarira.canvas
                     float hpRate = (float)ShootingInfo.boss.hp / (float)ShootingInfo.bossMaxHp;
                     Sprite2D.drawImage(
                         tex_boss_gage_bar,
-                        117 + boss_gage_bar.w * hpRate / 2, w1,
+                        117 + boss_gage_bar.w * hpRate / 2, gageY,
                         boss_gage_bar.x, boss_gage_bar.y, boss_gage_bar.w * hpRate, boss_gage_bar.h,
                         255, 255, 255, (byte)(200 * alphaRate));
                 }
 
                 Sprite2D.drawImage(
                     tex_boss_gage,
-                    258, w1,
+                    258, gageY,
                     boss_gage.x, boss_gage.y, boss_gage.w, boss_gage.h,
                     255, 255, 255, (byte)(200 * alphaRate));
 
@@ -333,7 +333,7 @@ namespace drarira.canvas
                     val--;
                 }
             }
-            int i2 = ShootingInfo.lockGage % 1000;
+            int restGage = ShootingInfo.lockGage % 1000;
             for (int i = 0; i < lockGageCount; i++)
             {
                 if (i == 0 || i == 1)
@@ -362,9 +362,9 @@ namespace drarira.canvas
                         playerLockGageBarFullTex, x, zahyou_y + (25 * i), playerLockGageBarFull.x, playerLockGageBarFull.y, playerLockGageBarFull.w, playerLockGageBarFull.h,
                         255, 255, 255, 200, 0, wariai, 1f);
                 }
-                else if (val == i && i2 != 0)
+                else if (val == i && restGage != 0)
                 {
-                    float gageRate = i2 / 1000f;
+                    float gageRate = restGage / 1000f;
                     x = zahyou_x - (1f - wariai * gageRate) * frame.w / 2;
                     Sprite2D.drawImage(
                         playerLockGageBarTex, x, zahyou_y + (25 * i), playerLockGageBar.x, playerLockGageBar.y, playerLockGageBar.w, playerLockGageBar.h,
@@ -489,7 +489,7 @@ namespace drarira.canvas
                 nextFrame.x, nextFrame.y, nextFrame.w, nextFrame.h,
                 255, 255, 255, 255, 0, 0.5f, 0.5f);
 
-            nextExpMsg.msg = "" + (int)System.Math.Max(ShootingInfo.nextLevelupExp, 0);
+            nextExpMsg.msg = "" + System.Math.Max(ShootingInfo.nextLevelupExp, 0);
             nextExpMsg.anchor = GameImage.Anchor.Right;
             Sprite2D.drawImage(
                 nextExpMsg,

@@ -136,10 +136,10 @@ namespace drarira.canvas
                 counter = 650;
             }
             else {
-				int step = 0;
+				int playerType = 0;
 				int stage = 1;
-				long score = 0;
-				ShootingInfo.initStageData (step, 2, stage,score);
+				long elementPow = 0;
+				ShootingInfo.initStageData (playerType, ShootingInfo.MODE_PRACTICE, stage,elementPow);
 				
                 GameManager.next(new ShootingCanvas(), "stage1");
             }
@@ -183,11 +183,11 @@ namespace drarira.canvas
         {
             Sprite2D.begin();
             int mabataaaaa =635; // 点滅早遅用
-            var aaa = (Math.Sin(MathHelper.ToRadians((counter- mabataaaaa + 125) * 2)) + 1) * 127.5;
+            var alpha = (Math.Sin(MathHelper.ToRadians((counter- mabataaaaa + 125) * 2)) + 1) * 127.5;
             Texture2D teTexture2 = ResourceManager.getInstance().getTexture("press_start");
             Sprite2D.drawImage(teTexture2, GameManager.screenWidth/2, GameManager.screenHeight/2+200, 0, 0,
                              teTexture2.Width, teTexture2.Height,
-                             255, 255, 255, (byte)aaa, 0.0f, 1.0f, 1.0f);
+                             255, 255, 255, (byte)alpha, 0.0f, 1.0f, 1.0f);
             Sprite2D.end();
 
         }

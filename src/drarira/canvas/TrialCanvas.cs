@@ -46,20 +46,20 @@ namespace drarira.canvas
             GameManager.graphicsDevice.Clear(Color.Black);
 
             Sprite2D.begin();
-            Texture2D disk;
+            Texture2D trialTex;
             if (ShootingInfo.trialBestFlag == 0)
             {
-                disk = ResourceManager.getInstance().getTexture("trial");
+                trialTex = ResourceManager.getInstance().getTexture("trial");
             }
             else if (ShootingInfo.trialBestFlag == 1)
             {
-                disk = ResourceManager.getInstance().getTexture("trial2");
+                trialTex = ResourceManager.getInstance().getTexture("trial2");
             }
             else
             {
-                disk = ResourceManager.getInstance().getTexture("trial3");
+                trialTex = ResourceManager.getInstance().getTexture("trial3");
             }
-            Sprite2D.drawImage(disk, GameManager.screenWidth / 2f, GameManager.screenHeight / 2f, 0, 0, disk.Width, disk.Height, 255, 255, 255, 255, 0, 1, 1);
+            Sprite2D.drawImage(trialTex, GameManager.screenWidth / 2f, GameManager.screenHeight / 2f, 0, 0, trialTex.Width, trialTex.Height, 255, 255, 255, 255, 0, 1, 1);
             Sprite2D.end();
         }
 

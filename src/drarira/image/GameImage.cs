@@ -73,20 +73,20 @@ namespace drarira.image
 			this.anchor = GameImage.Anchor.Center;
 			if (div == GameImage.ImageDiv.Animation) {
 				drarira.animation.AnimationImageData image = drarira.canvas.GameManager.animationManager.getImage(id, animeNo, 0);
-				this.width = (float)image.w;
-				this.height = (float)image.h;
+				this.width = image.w;
+				this.height = image.h;
 				return;
 			}
 			if (div == GameImage.ImageDiv.AnimationImage) {
 				drarira.animation.AnimationImageData animationImageData = drarira.canvas.GameManager.animationManager.imageList[id];
-				this.width = (float)animationImageData.w;
-				this.height = (float)animationImageData.h;
+				this.width = animationImageData.w;
+				this.height = animationImageData.h;
 				return;
 			}
 			if (div == GameImage.ImageDiv.Image) {
 				Microsoft.Xna.Framework.Graphics.Texture2D texture = drarira.xna_component.ResourceManager.getInstance().getTexture(id);
-				this.width = (float)texture.Width;
-				this.height = (float)texture.Height;
+				this.width = texture.Width;
+				this.height = texture.Height;
 			}
 		}
 

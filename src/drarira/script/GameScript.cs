@@ -21,111 +21,109 @@ namespace drarira.script
 
 		public GameScript(Microsoft.Xna.Framework.Content.ContentManager contentManager)
 		{
-			string str = "stage_" + drarira.shooting_info.ShootingInfo.mode + "_" + drarira.shooting_info.ShootingInfo.stage;
-			string[] array = contentManager.Load<string[]>(str);
+			string[] lines = contentManager.Load<string[]>("stage_" + drarira.shooting_info.ShootingInfo.mode + "_" + drarira.shooting_info.ShootingInfo.stage);
 			this.pointer = 0;
-			bool flag = false;
-			ScriptInfo scriptInfo = null;
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++) {
-				string text = array2[i];
-				string[] array3 = text.Split(GameScript.SEPARATER);
-				if (flag) {
-					if (text.StartsWith("*/")) {
-						flag = false;
+			bool commentFlag = false;
+			ScriptInfo befInfo = null;
+			for (int i = 0; i < lines.Length; i++) {
+				string line = lines[i];
+				string[] cols = line.Split(GameScript.SEPARATER);
+				if (commentFlag) {
+					if (line.StartsWith("*/")) {
+						commentFlag = false;
 					}
 				} else {
-					if (text.StartsWith("/*")) {
-						flag = true;
+					if (line.StartsWith("/*")) {
+						commentFlag = true;
 					} else {
-						if (array3.Length > 2) {
-							if (!(array3[0] == "#")) {
-								if (array3[2] == "debug") {
+						if (cols.Length > 2) {
+							if (!(cols[0] == "#")) {
+								if (cols[2] == "debug") {
 									this.pointer = this.list.Count;
 								} else {
-									ScriptInfo scriptInfo2 = new ScriptInfo();
-									int num = 1;
-									if (scriptInfo == null) {
-										scriptInfo2.counter = GameScript.toInt(array3[num++]);
-										scriptInfo2.div = array3[num++];
-										scriptInfo2.id = array3[num++];
-										scriptInfo2.imageId = array3[num++];
-										scriptInfo2.x = GameScript.toInt(array3[num++]);
-										scriptInfo2.y = GameScript.toInt(array3[num++]);
-										scriptInfo2.d = GameScript.toInt(array3[num++]);
-										scriptInfo2.turnD = GameScript.toInt(array3[num++]);
-										scriptInfo2.curvePow = GameScript.toFloat(array3[num++]);
-										scriptInfo2.a = GameScript.toFloat(array3[num++]);
-										scriptInfo2.aLimit = GameScript.toFloat(array3[num++]);
-										scriptInfo2.speed = GameScript.toFloat(array3[num++]);
-										scriptInfo2.stopTime = GameScript.toInt(array3[num++]);
-										scriptInfo2.stopingTime = GameScript.toInt(array3[num++]);
-										scriptInfo2.turnA = GameScript.toFloat(array3[num++]);
-										scriptInfo2.turnALimit = GameScript.toFloat(array3[num++]);
-										scriptInfo2.turnSpeed = GameScript.toFloat(array3[num++]);
-										scriptInfo2.bulletTime = GameScript.toInt(array3[num++]);
-										scriptInfo2.danmakuDiv = array3[num++];
-										scriptInfo2.bulletDiv = array3[num++];
-										scriptInfo2.bulletColorR = GameScript.toInt(array3[num++]);
-										scriptInfo2.bulletColorG = GameScript.toInt(array3[num++]);
-										scriptInfo2.bulletColorB = GameScript.toInt(array3[num++]);
-										scriptInfo2.bulletWait = GameScript.toInt(array3[num++]);
-										scriptInfo2.bulletCount = GameScript.toInt(array3[num++]);
-										scriptInfo2.bulletS = GameScript.toFloat(array3[num++]);
-										scriptInfo2.bulletA = GameScript.toFloat(array3[num++]);
-										scriptInfo2.bulletLimit = GameScript.toFloat(array3[num++]);
-										scriptInfo2.hp = GameScript.toInt(array3[num++]);
-										scriptInfo2.stoneLevel = GameScript.toInt(array3[num++]);
-										scriptInfo2.itemDiv = array3[num++];
-										scriptInfo2.score = GameScript.toInt(array3[num++]);
-										scriptInfo2.elementPow = GameScript.toFloat(array3[num++]);
-										scriptInfo2.soundMode = array3[num++];
-										scriptInfo2.soundLoop = GameScript.toInt(array3[num++]);
+									ScriptInfo info = new ScriptInfo();
+									int col = 1;
+									if (befInfo == null) {
+										info.counter = GameScript.toInt(cols[col++]);
+										info.div = cols[col++];
+										info.id = cols[col++];
+										info.imageId = cols[col++];
+										info.x = GameScript.toInt(cols[col++]);
+										info.y = GameScript.toInt(cols[col++]);
+										info.d = GameScript.toInt(cols[col++]);
+										info.turnD = GameScript.toInt(cols[col++]);
+										info.curvePow = GameScript.toFloat(cols[col++]);
+										info.a = GameScript.toFloat(cols[col++]);
+										info.aLimit = GameScript.toFloat(cols[col++]);
+										info.speed = GameScript.toFloat(cols[col++]);
+										info.stopTime = GameScript.toInt(cols[col++]);
+										info.stopingTime = GameScript.toInt(cols[col++]);
+										info.turnA = GameScript.toFloat(cols[col++]);
+										info.turnALimit = GameScript.toFloat(cols[col++]);
+										info.turnSpeed = GameScript.toFloat(cols[col++]);
+										info.bulletTime = GameScript.toInt(cols[col++]);
+										info.danmakuDiv = cols[col++];
+										info.bulletDiv = cols[col++];
+										info.bulletColorR = GameScript.toInt(cols[col++]);
+										info.bulletColorG = GameScript.toInt(cols[col++]);
+										info.bulletColorB = GameScript.toInt(cols[col++]);
+										info.bulletWait = GameScript.toInt(cols[col++]);
+										info.bulletCount = GameScript.toInt(cols[col++]);
+										info.bulletS = GameScript.toFloat(cols[col++]);
+										info.bulletA = GameScript.toFloat(cols[col++]);
+										info.bulletLimit = GameScript.toFloat(cols[col++]);
+										info.hp = GameScript.toInt(cols[col++]);
+										info.stoneLevel = GameScript.toInt(cols[col++]);
+										info.itemDiv = cols[col++];
+										info.score = GameScript.toInt(cols[col++]);
+										info.elementPow = GameScript.toFloat(cols[col++]);
+										info.soundMode = cols[col++];
+										info.soundLoop = GameScript.toInt(cols[col++]);
 										for (int j = 0; j < 10; j++) {
-											scriptInfo2.val[j] = GameScript.toFloat(array3[num++]);
+											info.val[j] = GameScript.toFloat(cols[col++]);
 										}
 									} else {
-										scriptInfo2.counter = GameScript.toInt(array3[num++], scriptInfo.counter);
-										scriptInfo2.div = array3[num++];
-										scriptInfo2.id = array3[num++];
-										scriptInfo2.imageId = array3[num++];
-										scriptInfo2.x = GameScript.toInt(array3[num++], scriptInfo.x);
-										scriptInfo2.y = GameScript.toInt(array3[num++], scriptInfo.y);
-										scriptInfo2.d = GameScript.toInt(array3[num++], scriptInfo.d);
-										scriptInfo2.turnD = GameScript.toInt(array3[num++], scriptInfo.turnD);
-										scriptInfo2.curvePow = GameScript.toFloat(array3[num++], scriptInfo.curvePow);
-										scriptInfo2.a = GameScript.toFloat(array3[num++], scriptInfo.a);
-										scriptInfo2.aLimit = GameScript.toFloat(array3[num++], scriptInfo.aLimit);
-										scriptInfo2.speed = GameScript.toFloat(array3[num++], scriptInfo.speed);
-										scriptInfo2.stopTime = GameScript.toInt(array3[num++], scriptInfo.stopTime);
-										scriptInfo2.stopingTime = GameScript.toInt(array3[num++], scriptInfo.stopingTime);
-										scriptInfo2.turnA = GameScript.toFloat(array3[num++], scriptInfo.turnA);
-										scriptInfo2.turnALimit = GameScript.toFloat(array3[num++], scriptInfo.turnALimit);
-										scriptInfo2.turnSpeed = GameScript.toFloat(array3[num++], scriptInfo.turnSpeed);
-										scriptInfo2.bulletTime = GameScript.toInt(array3[num++], scriptInfo.bulletTime);
-										scriptInfo2.danmakuDiv = array3[num++];
-										scriptInfo2.bulletDiv = array3[num++];
-										scriptInfo2.bulletColorR = GameScript.toInt(array3[num++], scriptInfo.bulletColorR);
-										scriptInfo2.bulletColorG = GameScript.toInt(array3[num++], scriptInfo.bulletColorG);
-										scriptInfo2.bulletColorB = GameScript.toInt(array3[num++], scriptInfo.bulletColorB);
-										scriptInfo2.bulletWait = GameScript.toInt(array3[num++], scriptInfo.bulletWait);
-										scriptInfo2.bulletCount = GameScript.toInt(array3[num++], scriptInfo.bulletCount);
-										scriptInfo2.bulletS = GameScript.toFloat(array3[num++], scriptInfo.bulletS);
-										scriptInfo2.bulletA = GameScript.toFloat(array3[num++], scriptInfo.bulletA);
-										scriptInfo2.bulletLimit = GameScript.toFloat(array3[num++], scriptInfo.bulletLimit);
-										scriptInfo2.hp = GameScript.toInt(array3[num++], scriptInfo.hp);
-										scriptInfo2.stoneLevel = GameScript.toInt(array3[num++],scriptInfo.stoneLevel);
-										scriptInfo2.itemDiv = array3[num++];
-										scriptInfo2.score = GameScript.toInt(array3[num++], scriptInfo.score);
-										scriptInfo2.elementPow = GameScript.toFloat(array3[num++], scriptInfo.elementPow);
-										scriptInfo2.soundMode = array3[num++];
-										scriptInfo2.soundLoop = GameScript.toInt(array3[num++], scriptInfo.soundLoop);
+										info.counter = GameScript.toInt(cols[col++], befInfo.counter);
+										info.div = cols[col++];
+										info.id = cols[col++];
+										info.imageId = cols[col++];
+										info.x = GameScript.toInt(cols[col++], befInfo.x);
+										info.y = GameScript.toInt(cols[col++], befInfo.y);
+										info.d = GameScript.toInt(cols[col++], befInfo.d);
+										info.turnD = GameScript.toInt(cols[col++], befInfo.turnD);
+										info.curvePow = GameScript.toFloat(cols[col++], befInfo.curvePow);
+										info.a = GameScript.toFloat(cols[col++], befInfo.a);
+										info.aLimit = GameScript.toFloat(cols[col++], befInfo.aLimit);
+										info.speed = GameScript.toFloat(cols[col++], befInfo.speed);
+										info.stopTime = GameScript.toInt(cols[col++], befInfo.stopTime);
+										info.stopingTime = GameScript.toInt(cols[col++], befInfo.stopingTime);
+										info.turnA = GameScript.toFloat(cols[col++], befInfo.turnA);
+										info.turnALimit = GameScript.toFloat(cols[col++], befInfo.turnALimit);
+										info.turnSpeed = GameScript.toFloat(cols[col++], befInfo.turnSpeed);
+										info.bulletTime = GameScript.toInt(cols[col++], befInfo.bulletTime);
+										info.danmakuDiv = cols[col++];
+										info.bulletDiv = cols[col++];
+										info.bulletColorR = GameScript.toInt(cols[col++], befInfo.bulletColorR);
+										info.bulletColorG = GameScript.toInt(cols[col++], befInfo.bulletColorG);
+										info.bulletColorB = GameScript.toInt(cols[col++], befInfo.bulletColorB);
+										info.bulletWait = GameScript.toInt(cols[col++], befInfo.bulletWait);
+										info.bulletCount = GameScript.toInt(cols[col++], befInfo.bulletCount);
+										info.bulletS = GameScript.toFloat(cols[col++], befInfo.bulletS);
+										info.bulletA = GameScript.toFloat(cols[col++], befInfo.bulletA);
+										info.bulletLimit = GameScript.toFloat(cols[col++], befInfo.bulletLimit);
+										info.hp = GameScript.toInt(cols[col++], befInfo.hp);
+										info.stoneLevel = GameScript.toInt(cols[col++],befInfo.stoneLevel);
+										info.itemDiv = cols[col++];
+										info.score = GameScript.toInt(cols[col++], befInfo.score);
+										info.elementPow = GameScript.toFloat(cols[col++], befInfo.elementPow);
+										info.soundMode = cols[col++];
+										info.soundLoop = GameScript.toInt(cols[col++], befInfo.soundLoop);
 										for (int j = 0; j < 10; j++) {
-											scriptInfo2.val[j] = GameScript.toFloat(array3[num++], scriptInfo.val[j]);
+											info.val[j] = GameScript.toFloat(cols[col++], befInfo.val[j]);
 										}
 									}
-									this.list.Add(scriptInfo2);
-									scriptInfo = scriptInfo2;
+									this.list.Add(info);
+									befInfo = info;
 								}
 							}
 						}

@@ -64,8 +64,7 @@ namespace drarira.stage{
 			if (billboardCache == null) {
 				billboardCache = new Stack<BillboardInfo>();
 				for (int i = 0; i < CHACE_SIZE; i++) {
-					BillboardInfo bi = new BillboardInfo();
-					billboardCache.Push(bi);
+					billboardCache.Push(new BillboardInfo());
 				}
 			}
 
@@ -93,7 +92,7 @@ namespace drarira.stage{
 				fieldInfo1.vScroll = new OldStateValue();
 				fieldInfo1.vScroll.startVal = 0;
 				fieldInfo1.vScroll.a = -(scrollSpeed * 0.01f)/50;
-				fieldInfo1.vScroll.div = 3;
+				fieldInfo1.vScroll.div = OldStateValue.UNIFORM3;
 				fieldInfo1.divX = 32;
 				fieldInfo1.divY = 32;
 				fieldInfo1.waveCount = 1;
@@ -114,7 +113,7 @@ namespace drarira.stage{
 				fieldInfo2.vScroll = new OldStateValue();
 				fieldInfo2.vScroll.startVal = 0;
 				fieldInfo2.vScroll.a = -(scrollSpeed * 0.01f)/50;
-				fieldInfo2.vScroll.div = 3;
+				fieldInfo2.vScroll.div = OldStateValue.UNIFORM3;
 				fieldInfo2.divX = 32;
 				fieldInfo2.divY = 32;
 				fieldInfo2.waveCount = 1;
@@ -252,7 +251,7 @@ namespace drarira.stage{
 						mi.billboardFlag = true;
 						mi.alpha.startVal = 0.05f;
 						mi.alpha.a = 0.1f;
-						mi.alpha.div = 2;
+						mi.alpha.div = OldStateValue.UNIFORM2;
 						mi.alpha.endVal = 1;
 					}
 				}
@@ -307,7 +306,7 @@ namespace drarira.stage{
 
 					if (info.nowLife < info.fadeIn + info.life + info.fadeOut && info.nowLife % info.emitterInterval == 0) {
 
-						if (info.emitterDiv == 1) {		// 直線
+						if (info.emitterDiv == StageInfo.DIV_POINT) {		// 直線
 							float initX = info.initPos.X;
 							float initY = info.initPos.Y;
 							float initZ = info.initPos.Z;
@@ -362,7 +361,7 @@ namespace drarira.stage{
 									info.billboardInfoList.Add(bi);
 								}
 							}
-						} else if (info.emitterDiv == 2) {	// 斜め直線
+						} else if (info.emitterDiv == StageInfo.DIV_LINE) {	// 斜め直線
 							float initX = info.initPos.X;
 							float initY = info.initPos.Y;
 							float initZ = info.initPos.Z;
@@ -423,7 +422,7 @@ namespace drarira.stage{
 									info.billboardInfoList.Add(bi);
 								}
 							}
-						} else if (info.emitterDiv == 3) {	// 円
+						} else if (info.emitterDiv == StageInfo.DIV_CIRCLE) {	// 円
 							float initX = info.initPos.X;
 							float initY = info.initPos.Y;
 							float initZ = info.initPos.Z;
@@ -444,12 +443,12 @@ namespace drarira.stage{
 								nowPos = Vector3.Transform(nowPos, world * Matrix.CreateTranslation(new Vector3(initX, initY, initZ)));
 
 								Vector3 dRo = new Vector3(0, 0, 0);
-								if (info.emitterDirectionDiv == 4 || info.emitterDirectionDiv == 5) {	// 4...中心方向　5...外側方向
+								if (info.emitterDirectionDiv == StageInfo.DIRECTION_IN || info.emitterDirectionDiv == StageInfo.DIRECTION_OUT) {	// 4...中心方向　5...外側方向
 
 									float rX = info.emitterCircleRotateX.val;
 									float rY = info.emitterCircleRotateY.val;
 									float rZ = info.emitterCircleRotateZ.val + rL;
-									if (info.emitterDirectionDiv == 4) {
+									if (info.emitterDirectionDiv == StageInfo.DIRECTION_IN) {
 										rZ += 180;
 									}
 									if (info.emitterRandomDirection != 0) {
@@ -639,8 +638,8 @@ namespace drarira.stage{
 			foreach (EffectPass pass in basicEffect.CurrentTechnique.Passes) {
 				pass.Apply();
 
-				float xDiv = (float)(width) / info.divX;
-				float yDiv = (float)(height) / info.divY;
+				float xDiv = width / info.divX;
+				float yDiv = height / info.divY;
 				float uDiv = info.uLen / info.divX;
 				float vDiv = info.vLen / info.divY;
 
@@ -666,7 +665,7 @@ namespace drarira.stage{
 
 					for (int y = 0; y < info.divY; y++) {
 
-						float yTmp = (float)(height / 2) - yDiv * y;
+						float yTmp = height / 2 - yDiv * y;
 
 						float vTmp = info.vScroll.val + vDiv * y;
 
@@ -695,7 +694,7 @@ namespace drarira.stage{
 						totalCount++;
 					}
 
-					float yTmp3 = (float)(height / 2) - yDiv * info.divY;
+					float yTmp3 = height / 2 - yDiv * info.divY;
 					float vTmp3 = info.vScroll.val + vDiv * info.divY;
 					float z3 = (float)Math.Sin(vSin * info.divY + x1Seed) * info.wavePow;
 					float z4 = (float)Math.Sin(vSin * info.divY + x2Seed) * info.wavePow;
@@ -795,7 +794,7 @@ namespace drarira.stage{
 				mi.rotateZ = new OldStateValue(0);
 				mi.rotateZ.frame = 0;
 				mi.rotateZ.a = 1.25f;
-				mi.rotateZ.div = 3;
+				mi.rotateZ.div = OldStateValue.UNIFORM3;
 				mi.moveRotateX = new OldStateValue(0);
 				mi.moveRotateY = new OldStateValue(0);
 				mi.moveRotateZ = new OldStateValue(0);
@@ -803,7 +802,7 @@ namespace drarira.stage{
 				mi.billboardFlag = true;
 				mi.alpha.startVal = 0.05f;
 				mi.alpha.a = 0.01f;
-				mi.alpha.div = 2;
+				mi.alpha.div = OldStateValue.UNIFORM2;
 				mi.alpha.endVal = 0.7f;
 				modelInfoList.Add(mi);
 
@@ -816,7 +815,7 @@ namespace drarira.stage{
 				mi2.rotateZ = new OldStateValue(0);
 				mi2.rotateZ.frame = 0;
 				mi2.rotateZ.a = -2;
-				mi2.rotateZ.div = 3;
+				mi2.rotateZ.div = OldStateValue.UNIFORM3;
 				mi2.moveRotateX = new OldStateValue(0);
 				mi2.moveRotateY = new OldStateValue(0);
 				mi2.moveRotateZ = new OldStateValue(0);
@@ -824,7 +823,7 @@ namespace drarira.stage{
 				mi2.billboardFlag = true;
 				mi2.alpha.startVal = 0.05f;
 				mi2.alpha.a = 0.01f;
-				mi2.alpha.div = 2;
+				mi2.alpha.div = OldStateValue.UNIFORM2;
 				mi2.alpha.endVal = 0.5f;
 				modelInfoList.Add(mi2);
 
