@@ -174,44 +174,44 @@ namespace drarira.script
 
 		private static int toInt(string s, int bi)
 		{
-			int num;
+			int result;
 			if (s.StartsWith("a")) {
-				int.TryParse(s.Substring(1), out num);
-				num += bi;
+				int.TryParse(s.Substring(1), out result);
+				result += bi;
 			} else {
 				if (s.StartsWith("m")) {
-					int.TryParse(s.Substring(1), out num);
-					num = bi - num;
+					int.TryParse(s.Substring(1), out result);
+					result = bi - result;
 				} else {
 					if (s.StartsWith("s")) {
-						num = bi;
+						result = bi;
 					} else {
-						int.TryParse(s, out num);
+						int.TryParse(s, out result);
 					}
 				}
 			}
-			return num;
+			return result;
 		}
 
 		private static float toFloat(string s, float bf)
 		{
-			float num;
+			float result;
 			if (s.StartsWith("a")) {
-				float.TryParse(s.Substring(1), out num);
-				num += bf;
+				float.TryParse(s.Substring(1), out result);
+				result += bf;
 			} else {
 				if (s.StartsWith("m")) {
-					float.TryParse(s.Substring(1), out num);
-					num = bf - num;
+					float.TryParse(s.Substring(1), out result);
+					result = bf - result;
 				} else {
 					if (s.StartsWith("s")) {
-						num = bf;
+						result = bf;
 					} else {
-						float.TryParse(s, out num);
+						float.TryParse(s, out result);
 					}
 				}
 			}
-			return num;
+			return result;
 		}
 	}
 }
