@@ -1,5 +1,3 @@
-using System;
-
 namespace drarira.script
 {
 	public class ScriptInfo
