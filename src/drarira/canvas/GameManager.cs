@@ -256,6 +256,7 @@ namespace drarira.canvas
                 changeEffectFlag = CHANGE_EFFECT_OUT;
             }
             System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(runInit));
+            thread.IsBackground = true;
             thread.Start();
         }
 

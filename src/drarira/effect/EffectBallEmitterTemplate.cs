@@ -98,7 +98,7 @@ namespace drarira.effect
 							// カメラ.
 							Camera camera = getChildCamera();
 							Matrix worldView;
-							Matrix billView = default(Matrix);
+							Matrix billView = Matrix.Identity;
 							if (emitterBillboardFlag && (camera != null))
 							{
 								billView = Matrix.Invert(camera.view);

@@ -250,7 +250,7 @@ namespace drarira.effect
                     mod.model = ResourceManager.getInstance().getModel(drawTexImageName);
                 }
             }
-            if (name == "" && drawTexImageDiv != IMAGE_DIV_3D)//modelは対象外。
+            if (name == "" && mod == null)//modelは対象外。
                 return;
             float fade = 1;
             if (data.frame < fadeIn)

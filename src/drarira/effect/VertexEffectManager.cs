@@ -112,6 +112,7 @@ namespace drarira.effect
         /// </summary>
         public void dispose()
         {
+            basicEffect.Dispose();
         }
 
         /// <summary>

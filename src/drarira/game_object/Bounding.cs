@@ -44,8 +44,8 @@ namespace drarira.game_object
                     circle = b1; circleX = x1; circleY = y1;
                 }
 
-                float halfW = box.w / 2;
-                float halfH = box.h / 2;
+                float halfW = box.w / 2f;
+                float halfH = box.h / 2f;
                 float rad = MathHelper.ToRadians(box.r);
                 float cos = (float)Math.Cos(rad);
                 float sin = (float)Math.Sin(rad);
@@ -134,10 +134,10 @@ namespace drarira.game_object
                     sphere1.Center.X = x1;
                     sphere1.Center.Y = y1;
                     sphere1.Radius = b1.r;
-                    box2.Min.X = x2 - b2.w / 2;
-                    box2.Min.Y = y2 - b2.h / 2;
-                    box2.Max.X = x2 + b2.w / 2;
-                    box2.Max.Y = y2 + b2.h / 2;
+                    box2.Min.X = x2 - b2.w / 2f;
+                    box2.Min.Y = y2 - b2.h / 2f;
+                    box2.Max.X = x2 + b2.w / 2f;
+                    box2.Max.Y = y2 + b2.h / 2f;
                     ContainmentType result = sphere1.Contains(box2);
                     return (result == ContainmentType.Contains || result == ContainmentType.Intersects);
                 }
@@ -148,10 +148,10 @@ namespace drarira.game_object
             {
                 if (b2.div == CIRCLE)
                 {
-                    box1.Min.X = x1 - b1.w / 2;
-                    box1.Min.Y = y1 - b1.h / 2;
-                    box1.Max.X = x1 + b1.w / 2;
-                    box1.Max.Y = y1 + b1.h / 2;
+                    box1.Min.X = x1 - b1.w / 2f;
+                    box1.Min.Y = y1 - b1.h / 2f;
+                    box1.Max.X = x1 + b1.w / 2f;
+                    box1.Max.Y = y1 + b1.h / 2f;
                     sphere2.Center.X = x2;
                     sphere2.Center.Y = y2;
                     sphere2.Radius = b2.r;
@@ -160,14 +160,14 @@ namespace drarira.game_object
                 }
                 if (b2.div == BOX)
                 {
-                    box1.Min.X = x1 - b1.w / 2;
-                    box1.Min.Y = y1 - b1.h / 2;
-                    box1.Max.X = x1 + b1.w / 2;
-                    box1.Max.Y = y1 + b1.h / 2;
-                    box2.Min.X = x2 - b2.w / 2;
-                    box2.Min.Y = y2 - b2.h / 2;
-                    box2.Max.X = x2 + b2.w / 2;
-                    box2.Max.Y = y2 + b2.h / 2;
+                    box1.Min.X = x1 - b1.w / 2f;
+                    box1.Min.Y = y1 - b1.h / 2f;
+                    box1.Max.X = x1 + b1.w / 2f;
+                    box1.Max.Y = y1 + b1.h / 2f;
+                    box2.Min.X = x2 - b2.w / 2f;
+                    box2.Min.Y = y2 - b2.h / 2f;
+                    box2.Max.X = x2 + b2.w / 2f;
+                    box2.Max.Y = y2 + b2.h / 2f;
                     ContainmentType result = box1.Contains(box2);
                     return (result == ContainmentType.Contains || result == ContainmentType.Intersects);
                 }

@@ -62,7 +62,7 @@ public abstract class GameObject
             if (info.pos.X + info.image.width / 2f + ENGAGE < 0 ||
                 info.pos.X - info.image.width / 2f - ENGAGE > GameManager.width ||
                 info.pos.Y + info.image.height / 2f + ENGAGE < 0 ||
-                info.pos.Y - info.image.height / 2f + ENGAGE > GameManager.height)
+                info.pos.Y - info.image.height / 2f - ENGAGE > GameManager.height)
             {
                 if (info.screenDeathFlag)
                     return true;
@@ -73,7 +73,7 @@ public abstract class GameObject
             if (info.pos.X + info.image.width / 2f + ENGAGE > 0 &&
                 info.pos.X - info.image.width / 2f - ENGAGE < GameManager.width &&
                 info.pos.Y + info.image.height / 2f + ENGAGE > 0 &&
-                info.pos.Y - info.image.height / 2f + ENGAGE < GameManager.height)
+                info.pos.Y - info.image.height / 2f - ENGAGE < GameManager.height)
             {
                 info.outCount = -1;
             } else {

@@ -277,6 +277,10 @@ namespace drarira.game_object
             goInfo.lockEffectHandle.delete(10);
           }
           death(goInfo);
+          if (!goInfo.liveFlag)
+          {
+            i--;
+          }
         }
       }
     }

@@ -76,10 +76,10 @@ namespace drarira.game_object{
 				}
 				if(info.hackingTime % 3 == 0){
 					float x = canvas.GameManager.effectRandom.randFloat(10) - 5;
-					info.image.x = x;
 					for(int i = 0;i < 3;i++){
-						info.childImage[i].x = x;
+						info.childImage[i].x += x - info.image.x;
 					}
+					info.image.x = x;
 				}
 				if(info.hackingTime % 30 == 0){
 					SoundManager.playSE("enemy_hacking",true);

@@ -86,7 +86,7 @@ namespace drarira.stage
                 if (middleFlag)
                 {
                     speed1 = (runMiddleVal - runStartVal) / (frame / 2);
-                    speed2 = (runEndVal - runMiddleVal) / (frame / 2);
+                    speed2 = (runEndVal - runMiddleVal) / (frame - frame / 2);
                 }
                 else
                 {

@@ -588,7 +588,7 @@ namespace drarira.stage{
 							billboardMat.M44 = 1;
 							beffect.World = Matrix.CreateScale(mi.scale.val) * Matrix.CreateRotationZ(MathHelper.ToRadians(mi.rotateZ.val)) * billboardMat * Matrix.CreateTranslation(mi.pos);
 						} else {
-							beffect.World = Matrix.CreateScale(mi.scale.val) * Matrix.CreateRotationX(MathHelper.ToRadians(mi.rotateX.val)) * Matrix.CreateRotationX(MathHelper.ToRadians(mi.rotateY.val)) * Matrix.CreateRotationZ(MathHelper.ToRadians(mi.rotateZ.val)) * Matrix.CreateTranslation(mi.pos);
+							beffect.World = Matrix.CreateScale(mi.scale.val) * Matrix.CreateRotationX(MathHelper.ToRadians(mi.rotateX.val)) * Matrix.CreateRotationY(MathHelper.ToRadians(mi.rotateY.val)) * Matrix.CreateRotationZ(MathHelper.ToRadians(mi.rotateZ.val)) * Matrix.CreateTranslation(mi.pos);
 						}
 
 						beffect.View = camera.view;
